@@ -1,0 +1,8 @@
+namespace VELDATIX.Manage
+{
+    public partial class ExameClassAdd
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

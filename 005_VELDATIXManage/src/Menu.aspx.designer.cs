@@ -1,0 +1,7 @@
+namespace VELDATIX.Manage
+{
+    public partial class Menu
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

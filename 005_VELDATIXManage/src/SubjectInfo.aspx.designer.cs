@@ -1,0 +1,8 @@
+namespace VELDATIX.Manage
+{
+    public partial class SubjectInfo
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Repeater RpPowerUser;
+    }
+}
