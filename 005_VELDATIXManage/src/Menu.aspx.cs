@@ -18,7 +18,7 @@ namespace VELDATIX.Manage
             string T_power = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
 
             ManageMenu1 += "<a href='exame_manage.aspx' target='main'>成绩管理</a>";
-            if (T_power.IndexOf("b_a") > 0)
+            if (T_power.IndexOf("b_a") >= 0)
             {
                 ManageMenu1 += " | <a href=exame_Add.aspx target=main>添加考试</a>";
             }

@@ -53,7 +53,7 @@ namespace VELDATIX.Manage
             info += Show;
 
             XmlDocument xmldoc = new XmlDocument();
-            string path = "http://updates.example/rp2011version2.asp";
+            string path = System.Configuration.ConfigurationManager.AppSettings["VersionURL"];
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.DtdProcessing = DtdProcessing.Ignore;
             using (XmlReader reader = XmlReader.Create(path, settings))
@@ -71,7 +71,7 @@ namespace VELDATIX.Manage
             try
             {
                 XmlDocument xmldoc = new XmlDocument();
-                string path = "http://updates.example/rp2011version2.asp?SERVER_NAME=" + Request.ServerVariables["SERVER_NAME"] + "&time=" + DateTime.Now.ToString();
+                string path = System.Configuration.ConfigurationManager.AppSettings["VersionURL"] + "?SERVER_NAME=" + Request.ServerVariables["SERVER_NAME"] + "&time=" + DateTime.Now.ToString();
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Ignore;
                 using (XmlReader reader = XmlReader.Create(path, settings))
