@@ -4,43 +4,6 @@ using System.Web;
 
 namespace Com.LorveNo.Www.TreeControl
 {
-    /// <summary>
-    /// 客户端类型枚举
-    /// </summary>
-    public enum EDialogBoxType
-    {
-        /// <summary>
-        /// 警告框
-        /// </summary>
-        Alert,
-       
-        /// <summary>
-        /// 选择框
-        /// </summary>
-        Confirm,
-      
-        /// <summary>
-        /// 输入框
-        /// </summary>
-        Prompt
-    }
-
-    /// <summary>
-    /// 客户度事件
-    /// </summary>
-    public enum EClickType
-    { 
-        /// <summary>
-        /// 确认
-        /// </summary>
-        Confirm,
-       
-        /// <summary>
-        /// 取消
-        /// </summary>
-        Cancel
-    }
-
     class Common
     {
         /// <summary>

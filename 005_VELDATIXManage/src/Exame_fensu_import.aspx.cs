@@ -147,7 +147,7 @@ namespace VELDATIX.Manage
                 DataTable dt = ds.Tables[0];
                 Common.SetMes.CreatCookies("excelfilePath", 10, filePath, "");
                 dBox.Title = "确认导入信息";
-                dBox.DialogType = Com.LorveNo.Www.TreeControl.EDialogBoxType.YesNo;
+                dBox.DialogType = Com.LorveNo.Www.TreeControl.EDialogBoxType.Confirm;
                 dBox.ShowDialog("按" + ddd.Columns[0].Caption.ToString() + "导入。<br>学科：" + strSubjectName + "。<br>导入人数："+ dt.Rows.Count+"人。", true);
             }
             catch (System.Exception error)
@@ -161,7 +161,7 @@ namespace VELDATIX.Manage
         #region 过程显示
         protected void dBox_OnSelect(object sender, EventArgs e)
         {
-            if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.Ok)
+            if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.Alert)
             {
                 string excelPath = Common.GetMes.GetCookies("excelfilePath");
                 if (!IsInUploadFolder(excelPath))

@@ -437,7 +437,7 @@ namespace VELDATIX.Manage
 
                             SetMes.CreatCookies("excelfilePath", 10, filePath, "");
                             dBox.Title = "确认导入信息";
-                            dBox.DialogType = Com.LorveNo.Www.TreeControl.EDialogBoxType.Show;
+                            dBox.DialogType = Com.LorveNo.Www.TreeControl.EDialogBoxType.Confirm;
                             dBox.ShowDialog("学科：" + info + "。<br>全级"+ds.Tables[0].Rows.Count+"人："+班级人数+"。", true);
                         }
                         catch (Exception Err)
@@ -504,11 +504,11 @@ namespace VELDATIX.Manage
 
         protected void dBox_OnSelect(object sender, EventArgs e)
         {
-            if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.AlertTwo)
+            if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.Alert)
             {
-                if (dBox.ClickType == Com.LorveNo.Www.TreeControl.EClickType.Ensure)
+                if (dBox.ClickType == Com.LorveNo.Www.TreeControl.EClickType.Confirm)
                 {
-                    if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.AlertOne)
+                    if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.Alert)
                     {
                         string excelPath = ExcelPathInTemp(GetMes.GetCookies("excelfilePath"));
                         if (excelPath == null)

@@ -182,7 +182,7 @@ namespace VELDATIX.Manage
                     }
                     Common.SetMes.CreatCookies("excelfilePath", 10, filePath, "");
                     dBox.Title = "确认导入信息"; 
-                    dBox.DialogType = EDialogBoxType.YesOrNo;
+                    dBox.DialogType = EDialogBoxType.Confirm;
                     dBox.ShowDialog("学科：" + kssubject_list + "。<br>全级" + ds.Tables[0].Rows.Count + "人：" + kssub_list2 + "。", true);
                 }
                 catch (Exception exp)
@@ -217,16 +217,16 @@ namespace VELDATIX.Manage
         //弹出提示窗口时间
         protected void dBox_OnSelect(object sender, EventArgs e)
         {
-            if (dBox.DialogType == EDialogBoxType.InputType)
+            if (dBox.DialogType == EDialogBoxType.Prompt)
             {
-                dBox.DialogType = EDialogBoxType.OKType;
+                dBox.DialogType = EDialogBoxType.Alert;
                 dBox.ShowDialog("欢迎您：" + dBox.PromptText, false);
             }
             else
             {
-                if (dBox.ClickType == EClickType.Ture)
+                if (dBox.ClickType == EClickType.Confirm)
                 {
-                    if (dBox.DialogType != EDialogBoxType.OKType)
+                    if (dBox.DialogType != EDialogBoxType.Alert)
                     {
                         AddExame(GetMes.GetCookies("excelfilePath"));
                     }

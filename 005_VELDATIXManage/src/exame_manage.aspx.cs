@@ -2725,15 +2725,22 @@ namespace VELDATIX.Manage
                 wBook.SaveAs(result_excelPath, Microsoft.Office.Interop.Excel.XlFileFormat.xlWorkbookNormal, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlExclusive, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
                 wBook.Close(Missing.Value, Missing.Value, Missing.Value);
                 app.Quit();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(wBook);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(app);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(wSheet);
+                try
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(wBook);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(app);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(wSheet);
+                }
+                catch (ArgumentException)
+                {
+                    // Mono releases only its own COM proxies: the workbook objects are then left to GC.Collect
+                }
                 wBook = null;
                 app = null;
                 wSheet = null;
                 GC.Collect();
 
-                bll1.Edit_Exame_ResultExcelURL(exame_id, "../" + result_excelURL);
+                bll.Edit_Exame_ResultExcelURL(exame_id, "../" + result_excelURL);
                 Session["State"] = 100;
         }
     }

@@ -36,9 +36,10 @@ namespace VELDATIX
             string vm = "";
             int iGroupID = 0;
             string strTeacherName = "";
-            if (bll.TeacherLogin(teacher, ref strTeacherName,ref vm, ref iGroupID))
+            if (bll.TeacherLogin(teacher, out strTeacherName,out vm, out iGroupID))
             {
                 Session["User_ID"] = TxtUserName.Text;
+                Session["TeacherName"] = strTeacherName;
                 Common.SetMes.CreatCookies("User_ID", 4, TxtUserName.Text, "");
                 Common.SetMes.CreatCookies("User_Name", 10, strTeacherName, "");
 
@@ -56,7 +57,7 @@ namespace VELDATIX
 
                 //更新登录次数和登录IP
                 bll.UpdateUserLoginCount(TxtUserName.Text,GetUserIP());
-                Response.Redirect("Manage/userCenter.aspx");
+                Response.Redirect("Manage/UserCenter.aspx");
             }
 
             else
