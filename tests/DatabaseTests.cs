@@ -1,0 +1,102 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The database through the BLL, as the pages call it, against the database built from
+    /// 003_DAL/sql/VELDATIX.sql (the SQL Server stand-in when run by the test command).
+    /// Test data carries a fresh suffix, so the tests run in any order on one database.
+    /// </summary>
+    public class DatabaseTests
+    {
+        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        // As Common.EncryptString.EncryptMD5 stores passwords: upper-case hex MD5 of the UTF-8 bytes.
+        static string Md5(string s) =>
+            string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
+
+        static bool Login(string uid, string password, out string name, out string message, out int group)
+        {
+            var teacher = new Model.Teacher { UID = uid, PWD = Md5(password), LastLoginIP = "127.0.0.1", LastLoginTime = DateTime.Now };
+            return new BLL.TeacherBLL().TeacherLogin(teacher, out name, out message, out group);
+        }
+
+        [Fact]
+        public void AdministratorLogsInWithTheDocumentedPassword()
+        {
+            Assert.True(Login("admin", "admin", out string name, out string message, out int group));
+            Assert.Equal("管理员", name);
+            Assert.Equal(1, group);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedWithAMessage()
+        {
+            Assert.False(Login("admin", "wrong" + Unique(), out string name, out string message, out int group));
+            Assert.Equal(0, group);
+            Assert.False(string.IsNullOrEmpty(message));
+        }
+
+        [Fact]
+        public void PagedListReturnsTheSecondPageNewestFirst()
+        {
+            var exams = new BLL.ExameBLL();
+            for (int i = 0; i < 4; i++) exams.ExameAdd("分页" + Unique(), "admin", "管理员");
+            var common = new BLL.CommonBLL();
+
+            DataTable all = common.GetPageTable(1000, 1, "", "Exame", "ID", "ID desc");
+            DataTable page = common.GetPageTable(2, 2, "", "Exame", "ID", "ID desc");
+
+            Assert.Equal(2, page.Rows.Count);
+            Assert.Equal((int)all.Rows[2]["ID"], (int)page.Rows[0]["ID"]);
+            Assert.Equal((int)all.Rows[3]["ID"], (int)page.Rows[1]["ID"]);
+            Assert.Equal(all.Rows[2]["exam_name"], page.Rows[0]["exam_name"]);
+            Assert.True(page.Columns.Contains("CountOrLock"));
+        }
+
+        [Fact]
+        public void CreatingAnExamReturnsItsNewId()
+        {
+            var exams = new BLL.ExameBLL();
+            string first = "考试" + Unique(), second = "考试" + Unique();
+            int id1 = exams.ExameAdd(first, "admin", "管理员");
+            int id2 = exams.ExameAdd(second, "admin", "管理员");
+
+            Assert.True(id1 > 0);
+            Assert.True(id2 > id1);
+            Assert.Equal(first, exams.ExameGetName(id1));
+            Assert.Equal(second, exams.ExameGetName(id2));
+        }
+
+        [Fact]
+        public void ChineseTextIsStoredUnchanged()
+        {
+            var subjects = new BLL.SubjectBLL();
+            string name = "语文数学" + Unique();
+            Assert.Equal(1, subjects.SubjectAdd(name));
+
+            int id = subjects.SubjectGetID(name);
+            Assert.True(id > 0);
+            Assert.Equal(name, subjects.SubjectGetName(id));
+        }
+
+        [Fact]
+        public void UpdataStepsFailOnAnExistingDatabase()
+        {
+            var updata = new BLL.UpdataBLL();
+            Assert.Throws<SqlException>(() => updata.Add_Subject_teacher_KeShi());
+            Assert.Throws<SqlException>(() => updata.Add_Student_MyState());
+            Assert.Throws<SqlException>(() => updata.Add_Student_Attribute());
+            Assert.Throws<SqlException>(() => updata.Add_version());
+            Assert.Throws<SqlException>(() => updata.Add_AdminLogs());
+            Assert.Throws<SqlException>(() => updata.Add_S_TLoginCount());
+            updata.UpdataVersion("示例软件成绩管理系统V1.05");
+        }
+    }
+}
