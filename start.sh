@@ -63,6 +63,6 @@ pids+=($!)
 nginx -c "$CONF/nginx.conf" -g 'daemon off;' &
 pids+=($!)
 
-for i in $(seq 60); do curl -s -o /dev/null "http://127.0.0.1:$PORT/UserLogin.aspx" && break; sleep 1; done
+for i in $(seq 60); do curl -sf -o /dev/null "http://127.0.0.1:$PORT/UserLogin.aspx" && break; sleep 1; done
 echo "VELDATIX: http://127.0.0.1:$PORT/  (administrator: admin / admin)"
 wait
