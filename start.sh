@@ -58,7 +58,11 @@ http {
   }
 }
 CONF
-MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=false &
+# Mono's OleDb (the Excel imports) throws from its finalizer, which ends the whole process under the
+# default policy: the host runs with the legacy unhandled-exception policy in its own config.
+cp /usr/lib/mono/4.5/fastcgi-mono-server4.exe "$CONF/"
+printf '<configuration><dllmap dll="fpm_helper" target="libfpm_helper.so"/><runtime><legacyUnhandledExceptionPolicy enabled="true"/></runtime></configuration>' > "$CONF/fastcgi-mono-server4.exe.config"
+MONO_IOMAP=all mono "$CONF/fastcgi-mono-server4.exe" /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=false &
 pids+=($!)
 nginx -c "$CONF/nginx.conf" -g 'daemon off;' &
 pids+=($!)
