@@ -18,9 +18,9 @@ namespace VELDATIX
             {
           Common.SetMes.RemoveSession("User_ID");
           Common.SetMes.CreatCookies("User_ID", -1, "", "");
-          Common.SetMes.CreatCookies("Power_Mes", -1, "", "");
+          Common.SetMes.CreatCookies("T_PowerMes", -1, "", "");
           Common.SetMes.CreatCookies("User_Name", -1, "", "");
-          Common.SetMes.CreatCookies("Power_Name", -1, "", "");
+          Common.SetMes.CreatCookies("GroupName", -1, "", "");
             }
 
         }
