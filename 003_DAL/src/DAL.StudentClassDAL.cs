@@ -380,7 +380,7 @@ namespace DAL
             string cmdText = "update Student set PWD=@PWD where ID=@ID";
             SqlParameter[] parameters = new SqlParameter[]{
 					new SqlParameter("@ID",SqlDbType.Int),
-					new SqlParameter("@PWD",SqlDbType.Int)
+					new SqlParameter("@PWD",SqlDbType.VarChar,50)
                          };
             parameters[0].Value = ID;
             parameters[1].Value = PWD;
