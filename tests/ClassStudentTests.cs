@@ -8,6 +8,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static Tests.Site;
+
 namespace Tests
 {
     /// <summary>
@@ -17,25 +19,7 @@ namespace Tests
     /// </summary>
     public class ClassStudentTests
     {
-        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
         static string Digits() => (Math.Abs(Guid.NewGuid().GetHashCode()) % 9000000 + 1000000).ToString();
-
-        static Dictionary<string, string> Fields(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
-        static string Md5(string s) =>
-            string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
-
-        static Site Admin()
-        {
-            var site = new Site();
-            site.Login("admin", "admin");
-            return site;
-        }
 
         static object Scalar(string sql, params object[] args)
         {
@@ -62,13 +46,6 @@ namespace Tests
         {
             new BLL.SubjectBLL().SubjectAdd(name);
             return new BLL.SubjectBLL().SubjectGetID(name);
-        }
-
-        // The postback target of the command link labelled `label` in the table row that contains `rowText`.
-        static string Target(string html, string rowText, string label = "删除")
-        {
-            string row = Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).First(r => r.Contains(rowText));
-            return Regex.Match(row, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\"[^>]*>" + label + "<").Groups[1].Value;
         }
 
         // Pages the list on (AspNetPager1) until it shows `text`: other tests' rows may come first.

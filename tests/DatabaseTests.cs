@@ -6,6 +6,8 @@ using System.Security.Cryptography;
 using System.Text;
 using Xunit;
 
+using static Tests.Site;
+
 namespace Tests
 {
     /// <summary>
@@ -15,11 +17,6 @@ namespace Tests
     /// </summary>
     public class DatabaseTests
     {
-        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        // As Common.EncryptString.EncryptMD5 stores passwords: upper-case hex MD5 of the UTF-8 bytes.
-        static string Md5(string s) =>
-            string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
 
         static bool Login(string uid, string password, out string name, out string message, out int group)
         {

@@ -10,6 +10,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
+using static Tests.Site;
+
 namespace Tests
 {
     /// <summary>
@@ -19,14 +21,6 @@ namespace Tests
     /// </summary>
     public class ExamTests
     {
-        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static Dictionary<string, string> Fields(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
 
         class School { public string[] Classes; public string[][] Students; public string[] SubjectNames; public int[] Subjects; }
 
@@ -46,13 +40,6 @@ namespace Tests
             var subjects = new BLL.SubjectBLL();
             s.Subjects = s.SubjectNames.Select(n => { subjects.SubjectAdd(n); return subjects.SubjectGetID(n); }).ToArray();
             return s;
-        }
-
-        static Site Admin()
-        {
-            var site = new Site();
-            site.Login("admin", "admin");
-            return site;
         }
 
         // exame_Add as the browser does it: both list boxes send several values, and Button1's onclick
@@ -94,13 +81,6 @@ namespace Tests
             Count("select count(0) from Exame where id=@id", id) + ExamTables.Sum(t => Count("select count(0) from " + t + " where exam_id=@id", id));
 
         static string InClass(string[] students) => "StudentNUM in ('" + string.Join("','", students) + "')";
-
-        // The postback target of the command link labelled `label` in the table row that contains `rowText`.
-        static string Target(string html, string rowText, string label)
-        {
-            string row = Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).First(r => r.Contains(rowText));
-            return Regex.Match(row, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\"[^>]*>" + label + "<").Groups[1].Value;
-        }
 
         [Fact]
         public void CreatingAnExamGivesEveryStudentAMinusOneScoreForEachSubject()

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace Tests
@@ -56,6 +59,35 @@ namespace Tests
         {
             Cookie c = Cookies.GetCookies(new Uri(Url))[name];
             return c == null ? null : WebUtility.UrlDecode(c.Value);
+        }
+
+        /// <summary>An administrator logged in.</summary>
+        public static Site Admin()
+        {
+            var site = new Site();
+            site.Login("admin", "admin");
+            return site;
+        }
+
+        /// <summary>A fresh suffix for test data, so the tests run in any order on one database.</summary>
+        public static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        /// <summary>As Common.EncryptString.EncryptMD5 stores passwords: upper-case hex MD5 of the UTF-8 bytes.</summary>
+        public static string Md5(string s) =>
+            string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
+
+        public static Dictionary<string, string> Fields(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>The postback target of the command link labelled label in the table row that contains rowText.</summary>
+        public static string Target(string html, string rowText, string label = "删除")
+        {
+            string row = Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).First(r => r.Contains(rowText));
+            return Regex.Match(row, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\"[^>]*>" + label + "<").Groups[1].Value;
         }
 
         static string Attr(string tag, string name)

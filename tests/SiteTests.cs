@@ -7,6 +7,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static Tests.Site;
+
 namespace Tests
 {
     /// <summary>
@@ -15,10 +17,6 @@ namespace Tests
     /// </summary>
     public class SiteTests
     {
-        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static string Md5(string s) =>
-            string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
 
         // A teacher of the given role (2 = the spare role with only b_c).
         static string NewTeacher(string pwd, int group = 2)
@@ -26,13 +24,6 @@ namespace Tests
             string uid = "t" + Unique();
             new BLL.TeacherBLL().TeacherAdd(new Model.Teacher { UID = uid, TeacherName = "教师" + uid, PWD = Md5(pwd), TeacherGroupID = group });
             return uid;
-        }
-
-        static Dictionary<string, string> Fields(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
         }
 
         [Fact]
