@@ -17,7 +17,6 @@ namespace Tests
     /// </summary>
     public class DatabaseTests
     {
-
         static bool Login(string uid, string password, out string name, out string message, out int group)
         {
             var teacher = new Model.Teacher { UID = uid, PWD = Md5(password), LastLoginIP = "127.0.0.1", LastLoginTime = DateTime.Now };
@@ -25,17 +24,13 @@ namespace Tests
         }
 
         [Fact]
-        public void AdministratorLogsInWithTheDocumentedPassword()
+        public void TeacherLoginAcceptsTheRightPasswordAndRefusesAWrongOne()
         {
             Assert.True(Login("admin", "admin", out string name, out string message, out int group));
             Assert.Equal("管理员", name);
             Assert.Equal(1, group);
-        }
 
-        [Fact]
-        public void WrongPasswordIsRefusedWithAMessage()
-        {
-            Assert.False(Login("admin", "wrong" + Unique(), out string name, out string message, out int group));
+            Assert.False(Login("admin", "wrong" + Unique(), out name, out message, out group));
             Assert.Equal(0, group);
             Assert.False(string.IsNullOrEmpty(message));
         }

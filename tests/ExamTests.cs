@@ -243,5 +243,13 @@ namespace Tests
             Assert.Contains(name, site.Get("Manage/ExameClassAdd.aspx?id=" + id));
             Assert.Contains(name, site.Get("Manage/ExameSubjectAdd.aspx?id=" + id));
         }
+
+        [Fact]
+        public void FreeVersionRefusesTheThirtyFirstExam()
+        {
+            var exams = new BLL.ExameBLL();
+            while (exams.GetExameCount() < 30) exams.ExameAdd("考试" + Unique(), "admin", "管理员");
+            Assert.Contains("免费版本只能添加30个考试", Admin().Get("Manage/exame_Add.aspx"));
+        }
     }
 }
