@@ -48,13 +48,14 @@ http {
     listen 127.0.0.1:$PORT;
     root $SITE;
     location /updateserver/ { alias $ROOT/stubs/UpdateServer/; }
-    location / {
-      fastcgi_pass 127.0.0.1:$FCGI_PORT;
-      include /etc/nginx/fastcgi_params;
-      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
-      fastcgi_param PATH_INFO "";
-      fastcgi_read_timeout 300;
-    }
+    include /etc/nginx/fastcgi_params;
+    fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+    fastcgi_param PATH_INFO "";
+    fastcgi_read_timeout 300;
+    # Mono leaves the charset out of Content-Type: the pages answer in UTF-8 (Web.config), the
+    # generated reports in HTMLPage/ carry their own (gb2312) meta tag.
+    location / { fastcgi_pass 127.0.0.1:$FCGI_PORT; charset utf-8; }
+    location /HTMLPage/ { fastcgi_pass 127.0.0.1:$FCGI_PORT; }
   }
 }
 CONF
