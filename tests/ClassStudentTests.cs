@@ -21,18 +21,6 @@ namespace Tests
     {
         static string Digits() => (Math.Abs(Guid.NewGuid().GetHashCode()) % 9000000 + 1000000).ToString();
 
-        static object Scalar(string sql, params object[] args)
-        {
-            using (var con = new SqlConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
-            using (var cmd = new SqlCommand(sql, con))
-            {
-                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
-                con.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        static int Count(string sql, params object[] args) => Convert.ToInt32(Scalar(sql, args));
         static int StudentId(string num) => new BLL.StudentClassBLL().CheckStudentNUM(num);
         static string StudentClass(string num) => Convert.ToString(Scalar("select ClassNUM from Student where StudentNUM=@p0", num));
 

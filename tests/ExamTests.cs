@@ -47,38 +47,19 @@ namespace Tests
         static int CreateExam(Site site, School s, string name, bool onlyInSchool = false)
         {
             site.Get("Manage/exame_Add.aspx");
-            var form = Regex.Matches(site.Html, "<input[^>]*type=\"hidden\"[^>]*>").Cast<Match>()
-                .Select(m => new KeyValuePair<string, string>(Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value,
-                    WebUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value)))
-                .Where(p => p.Key != "__EVENTTARGET" && p.Key != "__EVENTARGUMENT").ToList();
-            form.Add(new KeyValuePair<string, string>("__EVENTTARGET", "Button1"));
-            form.Add(new KeyValuePair<string, string>("__EVENTARGUMENT", "Click"));
-            form.Add(new KeyValuePair<string, string>("TextBox1", name));
+            var form = Fields("TextBox1", name).ToList();
             if (onlyInSchool) form.Add(new KeyValuePair<string, string>("CheckBox1", "on"));
-            foreach (string c in s.Classes) form.Add(new KeyValuePair<string, string>("ListBox1", c));
-            foreach (int id in s.Subjects) form.Add(new KeyValuePair<string, string>("ListBox2", id.ToString()));
-            var client = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies }) { BaseAddress = new Uri(Site.Url) };
-            string html = client.PostAsync("Manage/exame_Add.aspx", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-            Assert.Contains("../CommonWeb/Progress.aspx", html);
+            form.AddRange(s.Classes.Select(c => new KeyValuePair<string, string>("ListBox1", c)));
+            form.AddRange(s.Subjects.Select(id => new KeyValuePair<string, string>("ListBox2", id.ToString())));
+            Assert.Contains("../CommonWeb/Progress.aspx", site.PostBack(form, "Button1", "Click"));
             for (int i = 0; i < 120 && !site.Get("CommonWeb/Progress.aspx").Contains("returnValue='true'"); i++) Thread.Sleep(250);
             return Convert.ToInt32(new BLL.CommonBLL().GetPageTable(1, 1, "exam_name='" + name + "'", "Exame", "ID", "ID").Rows[0]["ID"]);
-        }
-
-        static int Count(string sql, int examId)
-        {
-            using (var con = new SqlConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
-            using (var cmd = new SqlCommand(sql, con))
-            {
-                cmd.Parameters.AddWithValue("@id", examId);
-                con.Open();
-                return Convert.ToInt32(cmd.ExecuteScalar());
-            }
         }
 
         static readonly string[] ExamTables = { "ExameClass", "ExameSubject", "ExameSubjectTeacher", "ExameStudent", "ExameFensu", "ExameCount" };
 
         static int ExamRows(int id) =>
-            Count("select count(0) from Exame where id=@id", id) + ExamTables.Sum(t => Count("select count(0) from " + t + " where exam_id=@id", id));
+            Count("select count(0) from Exame where id=@p0", id) + ExamTables.Sum(t => Count("select count(0) from " + t + " where exam_id=@p0", id));
 
         static string InClass(string[] students) => "StudentNUM in ('" + string.Join("','", students) + "')";
 
@@ -95,7 +76,7 @@ namespace Tests
             Assert.Equal(6, bll.GetExameStudentCount(id));
             Assert.Equal(2, bll.GetExameClassCount(id));
             Assert.Equal(s.SubjectNames, bll.ExameSubjectDTByEID(id).Rows.Cast<DataRow>().Select(r => r["SubjectName"].ToString()).ToArray());
-            Assert.Equal(12, Count("select count(0) from ExameFensu where exam_id=@id", id));
+            Assert.Equal(12, Count("select count(0) from ExameFensu where exam_id=@p0", id));
             foreach (string n in s.Students.SelectMany(x => x))
                 foreach (int sub in s.Subjects)
                     Assert.Equal(-1.0, bll.GetFensuByEIDStNUMSid(id, n, sub));
@@ -106,7 +87,7 @@ namespace Tests
             int id2 = CreateExam(site, s, "考试" + Unique(), true);
             Assert.Equal(5, bll.GetExameStudentCount(id2));
             Assert.Equal(2, bll.GetExameStudentCount(id2, s.Classes[0]));
-            Assert.Equal(10, Count("select count(0) from ExameFensu where exam_id=@id", id2));
+            Assert.Equal(10, Count("select count(0) from ExameFensu where exam_id=@p0", id2));
         }
 
         [Fact]
@@ -173,14 +154,14 @@ namespace Tests
 
             Assert.Contains("alert('整个班级删除成功')", site.Html);
             Assert.Equal(1, new BLL.ExameBLL().GetExameClassCount(id));
-            Assert.Equal(0, Count("select count(0) from ExameStudent where exam_id=@id and " + InClass(s.Students[0]), id));
-            Assert.Equal(0, Count("select count(0) from ExameFensu where exam_id=@id and " + InClass(s.Students[0]), id));
-            Assert.Equal(3, Count("select count(0) from ExameStudent where exam_id=@id and " + InClass(s.Students[1]), id));
-            Assert.Equal(6, Count("select count(0) from ExameFensu where exam_id=@id and " + InClass(s.Students[1]), id));
+            Assert.Equal(0, Count("select count(0) from ExameStudent where exam_id=@p0 and " + InClass(s.Students[0]), id));
+            Assert.Equal(0, Count("select count(0) from ExameFensu where exam_id=@p0 and " + InClass(s.Students[0]), id));
+            Assert.Equal(3, Count("select count(0) from ExameStudent where exam_id=@p0 and " + InClass(s.Students[1]), id));
+            Assert.Equal(6, Count("select count(0) from ExameFensu where exam_id=@p0 and " + InClass(s.Students[1]), id));
 
             // One student of the other class: the class's count follows.
             site.PostBack(Fields(), Target(site.Html, "<td>" + s.Students[1][0] + "</td>", "删除"));
-            Assert.Equal(0, Count("select count(0) from ExameStudent where exam_id=@id and StudentNUM='" + s.Students[1][0] + "'", id));
+            Assert.Equal(0, Count("select count(0) from ExameStudent where exam_id=@p0 and StudentNUM='" + s.Students[1][0] + "'", id));
             Assert.Contains("<td>2人</td>", site.Html);
         }
 
@@ -225,13 +206,13 @@ namespace Tests
             Assert.Contains("ExameClassStudentAdd.aspx?exam_id=" + id + "&ClassNUM=" + s.Classes[1] + "'", html);
 
             site.PostBack(Fields(), Target(html, "<td>" + n + "</td>", "删除"));
-            Assert.Equal(0, Count("select count(0) from ExameStudent where exam_id=@id and StudentNUM='" + n + "'", id));
-            Assert.Equal(0, Count("select count(0) from ExameFensu where exam_id=@id and StudentNUM='" + n + "'", id));
-            Assert.Equal(2, Count("select Student_Sum from ExameClass where exam_id=@id and ClassNUM='" + c + "'", id));
+            Assert.Equal(0, Count("select count(0) from ExameStudent where exam_id=@p0 and StudentNUM='" + n + "'", id));
+            Assert.Equal(0, Count("select count(0) from ExameFensu where exam_id=@p0 and StudentNUM='" + n + "'", id));
+            Assert.Equal(2, Count("select Student_Sum from ExameClass where exam_id=@p0 and ClassNUM='" + c + "'", id));
 
             site.PostBack(Fields(), Target(site.Html, "<td>" + n + "</td>", "添加"));
             Assert.Equal(3, bll.GetExameStudentCount(id, c));
-            Assert.Equal(3, Count("select Student_Sum from ExameClass where exam_id=@id and ClassNUM='" + c + "'", id));
+            Assert.Equal(3, Count("select Student_Sum from ExameClass where exam_id=@p0 and ClassNUM='" + c + "'", id));
         }
 
         [Fact]

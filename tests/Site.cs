@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Data.SqlClient;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -32,8 +34,9 @@ namespace Tests
             return Html = client.GetStringAsync(path).Result;
         }
 
-        /// <summary>Posts the current page back with its hidden fields, the given fields and the event target.</summary>
-        public string PostBack(Dictionary<string, string> fields, string eventTarget = "", string eventArgument = "")
+        /// <summary>Posts the current page back with its hidden fields, the given fields (a name may repeat, as a
+        /// multi-select list sends it) and the event target.</summary>
+        public string PostBack(IEnumerable<KeyValuePair<string, string>> fields, string eventTarget = "", string eventArgument = "")
         {
             var form = new Dictionary<string, string>();
             foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
@@ -43,8 +46,8 @@ namespace Tests
             }
             form["__EVENTTARGET"] = eventTarget;
             form["__EVENTARGUMENT"] = eventArgument;
-            foreach (var f in fields) form[f.Key] = f.Value;
-            var response = client.PostAsync(page, new FormUrlEncodedContent(form)).Result;
+            var posted = form.Where(h => !fields.Any(f => f.Key == h.Key)).Concat(fields);
+            var response = client.PostAsync(page, new FormUrlEncodedContent(posted)).Result;
             page = response.RequestMessage.RequestUri.PathAndQuery;
             return Html = response.Content.ReadAsStringAsync().Result;
         }
@@ -75,6 +78,20 @@ namespace Tests
         /// <summary>As Common.EncryptString.EncryptMD5 stores passwords: upper-case hex MD5 of the UTF-8 bytes.</summary>
         public static string Md5(string s) =>
             string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("X2")));
+
+        /// <summary>The first column of the first row of a query on the test database; @p0, @p1 … are args.</summary>
+        public static object Scalar(string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
+            using (var cmd = new SqlCommand(sql, con))
+            {
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                con.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        public static int Count(string sql, params object[] args) => Convert.ToInt32(Scalar(sql, args));
 
         public static Dictionary<string, string> Fields(params string[] kv)
         {

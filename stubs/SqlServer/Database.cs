@@ -73,7 +73,7 @@ sealed class Database : IDisposable
                 cmd.CommandText = Translate(st);
                 foreach (Match m in Regex.Matches(cmd.CommandText, @"(?<!@)@\w+"))
                 {
-                    Param p = ps.Find(x => x.Name.Equals(m.Value, StringComparison.OrdinalIgnoreCase));
+                    Param p = Find(ps, m.Value);
                     if (p != null && !cmd.Parameters.Contains(m.Value))
                         cmd.Parameters.AddWithValue(m.Value, p.Value is DateTime d ? d.ToString("yyyy-MM-dd HH:mm:ss.fff") : p.Value ?? DBNull.Value);
                 }
@@ -244,12 +244,14 @@ sealed class Database : IDisposable
         return new List<Result>();
     }
 
-    static object Get(List<Param> ps, string name) =>
-        ps.Find(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase))?.Value;
+    static Param Find(List<Param> ps, string name) =>
+        ps.Find(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+
+    static object Get(List<Param> ps, string name) => Find(ps, name)?.Value;
 
     static void Set(List<Param> ps, string name, object value)
     {
-        Param p = ps.Find(x => x.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+        Param p = Find(ps, name);
         if (p != null) p.Value = value;
     }
 }
