@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using Xunit;
 
 using static Tests.Site;
