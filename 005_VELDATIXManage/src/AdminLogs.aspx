@@ -2,10 +2,7 @@
 <%@ Register Assembly="Wuqi.Webdiyer.AspNetPager" Namespace="Wuqi.Webdiyer" TagPrefix="webdiyer" %>
 <html>
 <head><title>管理日志</title>
-<script type="text/javascript">
-function getSel(){var a=[],c=document.getElementsByName('chk');for(var i=0;i<c.length;i++)if(c[i].checked)a.push(c[i].value);
-if(a.length==0){alert('请选择要删除的记录');return false;}document.getElementById('HSelectID').value=a.join(',');return confirm('确定删除吗？');}
-</script>
+<script type="text/javascript" src="SelectID.js"></script>
 </head>
 <body>
 <form id="form1" runat="server">
@@ -20,7 +17,7 @@ if(a.length==0){alert('请选择要删除的记录');return false;}document.getE
 </table>
 <webdiyer:AspNetPager ID="AspNetPager1" runat="server" PageSize="10" OnPageChanged="AspNetPager1_PageChanged" />
 <asp:HiddenField ID="HSelectID" runat="server" />
-<asp:Button ID="BtnAllDel" runat="server" Text="删除所选" OnClick="BtnAllDel_Click" OnClientClick="return getSel();" />
+<asp:Button ID="BtnAllDel" runat="server" Text="删除所选" OnClick="BtnAllDel_Click" OnClientClick="if (!fillSel()) { alert('请选择要删除的记录'); return false; } return confirm('确定删除吗？');" />
 </form>
 </body>
 </html>

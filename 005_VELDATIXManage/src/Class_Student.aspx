@@ -4,9 +4,7 @@
 <head id="Head1" runat="server"><title>班级学生</title></head>
 <body>
 <form id="form1" runat="server">
-<script type="text/javascript">
-function fillSel() { var a = [], c = document.getElementsByName('chk'); for (var i = 0; i < c.length; i++) if (c[i].checked) a.push(c[i].value); document.getElementById('HSelectID').value = a.join(','); }
-</script>
+<script type="text/javascript" src="SelectID.js"></script>
 班级编号：<asp:Label ID="Label1" runat="server" />
 <a href='Student_Edit.aspx?ClassNUM=<%= ClassNUM %>'>添加学生</a> <a href="ClassList.aspx">返回</a>
 <table border="1">

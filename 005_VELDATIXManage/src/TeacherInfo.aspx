@@ -4,9 +4,7 @@
 <head><title>教师管理</title></head>
 <body>
 <form id="form1" runat="server" enctype="multipart/form-data">
-<script type="text/javascript">
-function fillSel() { var a = [], c = document.getElementsByName('chk'); for (var i = 0; i < c.length; i++) if (c[i].checked) a.push(c[i].value); document.getElementById('HSelectID').value = a.join(','); }
-</script>
+<script type="text/javascript" src="SelectID.js"></script>
 <a href="TeacherEdit.aspx">添加教师</a>
 <table border="1">
 <tr><th>选择</th><th>登录名</th><th>姓名</th><th>角色</th><th>学科</th><th>状态</th><th>登录次数</th><th>最后登录IP</th><th>操作</th></tr>

@@ -4,15 +4,7 @@
 <head id="Head1" runat="server"><title>成绩管理</title></head>
 <body>
 <form id="form1" runat="server">
-<script type="text/javascript">
-function selIds() {
-    var a = [], c = document.getElementsByName('chk');
-    for (var i = 0; i < c.length; i++) if (c[i].checked) a.push(c[i].value);
-    document.getElementById('HSelectID').value = a.join(',');
-    if (a.length == 0) { alert('请选择考试！'); return false; }
-    return true;
-}
-</script>
+<script type="text/javascript" src="SelectID.js"></script>
 <table border="1" cellspacing="0" cellpadding="3">
 <tr><th>选择</th><th>考试名称</th><th>创建人</th><th>考试</th><th>成绩</th><th>统计</th><th>删除</th></tr>
 <asp:Repeater ID="Repeater1" runat="server" OnItemCommand="Repeater1_ItemCommand">
@@ -39,9 +31,9 @@ function selIds() {
 </table>
 <webdiyer:AspNetPager ID="AspNetPager1" runat="server" PageSize="10" OnPageChanged="AspNetPager1_PageChanged" />
 <asp:HiddenField ID="HSelectID" runat="server" />
-<asp:Button ID="BtnAllDel" runat="server" Text="删除选中" OnClick="BtnAllDel_Click" OnClientClick="return selIds() && confirm('确定删除选中的考试吗？');" />
-<asp:Button ID="cp1" runat="server" Text="比较平均分" OnClick="cp1_Click" OnClientClick="return selIds();" />
-<asp:Button ID="cp2" runat="server" Text="比较一分四率" OnClick="cp2_Click" OnClientClick="return selIds();" />
+<asp:Button ID="BtnAllDel" runat="server" Text="删除选中" OnClick="BtnAllDel_Click" OnClientClick="if (!fillSel()) { alert('请选择考试！'); return false; } return confirm('确定删除选中的考试吗？');" />
+<asp:Button ID="cp1" runat="server" Text="比较平均分" OnClick="cp1_Click" OnClientClick="if (!fillSel()) { alert('请选择考试！'); return false; }" />
+<asp:Button ID="cp2" runat="server" Text="比较一分四率" OnClick="cp2_Click" OnClientClick="if (!fillSel()) { alert('请选择考试！'); return false; }" />
 </form>
 </body>
 </html>
