@@ -210,6 +210,14 @@ namespace Tests
             site.PostBack(Fields(), Target(site.Html, "<td>" + n + "</td>", "添加"));
             Assert.Equal(3, bll.GetExameStudentCount(id, c));
             Assert.Equal(3, Count("select Student_Sum from ExameClass where exam_id=@p0 and ClassNUM='" + c + "'", id));
+
+            // He comes back with a score row per subject: a score entered for him is stored, the other stays -1.
+            bll.SetExameStudentExameNUMbySTNUM(id, n, 99);
+            site.Get("Manage/Exame_Fensu_keyin.aspx?exame_id=" + id);
+            site.PostBack(Fields("HSelectID", s.Subjects[0].ToString(), "TextBox1", "99", "TextBox2", "99", "BtnAllAction1", "列出学生"));
+            site.PostBack(Fields("fens", "93", "StudentNUMs", n, "Fensukeyin", "保存成绩"));
+            Assert.Equal(93, bll.GetFensuByEIDStNUMSid(id, n, s.Subjects[0]));
+            Assert.Equal(-1, bll.GetFensuByEIDStNUMSid(id, n, s.Subjects[1]));
         }
 
         [Fact]

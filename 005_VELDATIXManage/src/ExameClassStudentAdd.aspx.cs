@@ -119,6 +119,12 @@ namespace VELDATIX.Manage
 				string name = bll1.StudentGetName(NUM);
 				int exam_idd = Convert.ToInt32(exam_id1.Value);
 				bll.ExameClassStudentAdd(exam_idd, ClassNUM1.Value, NUM, name);
+				SqlDataReader SubDr = bll.ExameSubjectByEID(exam_idd);
+				while (SubDr.Read())
+				{
+					bll.ExameFensuStudentAdd(exam_idd, Convert.ToInt32(SubDr["Subject_id"]), NUM);
+				}
+				SubDr.Close();
 				int count = bll.GetExameStudentCount(exam_idd, ClassNUM1.Value);
 				bll.SetExameStudentCount(exam_idd, ClassNUM1.Value, count);
 				Response.Write("<script>alert('添" + ClassNUM1.Value + "加" + exam_id1.Value + "成" + name + "功')</script>");

@@ -397,7 +397,7 @@ namespace VELDATIX.Manage
             int[] gfPz = new int[cz];
             htmlstr += "  <tr align=center ";
             htmlstr += ">";
-            htmlstr += "    <td rowspan=\"16\" >";
+            htmlstr += "    <td rowspan=\"17\" >";
             htmlstr += "	<b>总分</b>";
             htmlstr += "	</td>";
             htmlstr += "    <td>平均分</td>";
@@ -458,11 +458,23 @@ namespace VELDATIX.Manage
             htmlstr += "  </tr>";
             htmlstr += "  <tr align=center ";
             htmlstr += ">";
+            htmlstr += "    <td>" + (0.8 * ZSum) + "-" + (0.9 * ZSum) + "</td>";
+            tempmm = 0;
+            for (i = 0; i < cz; i++)
+            {
+                int tempaa = bll2.Class_downup_num_YN(exame_id, dt2.Rows[i]["ClassNUM"].ToString(), Convert.ToInt32(0.8 * ZSum), Convert.ToInt32(0.9 * ZSum), "=", "");
+                tempmm += tempaa;
+                htmlstr += "<td>" + tempaa + "</td>	";
+            }
+            htmlstr += "    <td>" + tempmm + "</td>";
+            htmlstr += "  </tr>";
+            htmlstr += "  <tr align=center ";
+            htmlstr += ">";
             htmlstr += "    <td>" + (0.9 * ZSum) + "-" + (ZSum) + "</td>";
             tempmm = 0;
             for (i = 0; i < cz; i++)
             {
-                int tempaa = bll2.Class_downup_num_YN(exame_id, dt2.Rows[i]["ClassNUM"].ToString(), Convert.ToInt32(0.9 * ZSum), ZSum, "=", "");
+                int tempaa = bll2.Class_downup_num_YN(exame_id, dt2.Rows[i]["ClassNUM"].ToString(), Convert.ToInt32(0.9 * ZSum), ZSum, "=", "=");
                 tempmm += tempaa;
                 htmlstr += "<td>" + tempaa + "</td>	";
             }

@@ -161,7 +161,7 @@ namespace VELDATIX.Manage
         #region 过程显示
         protected void dBox_OnSelect(object sender, EventArgs e)
         {
-            if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.Alert)
+            if (dBox.DialogType != Com.LorveNo.Www.TreeControl.EDialogBoxType.Alert && dBox.ClickType == Com.LorveNo.Www.TreeControl.EClickType.Confirm)
             {
                 string excelPath = Common.GetMes.GetCookies("excelfilePath");
                 if (!IsInUploadFolder(excelPath))

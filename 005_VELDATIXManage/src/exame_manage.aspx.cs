@@ -1527,7 +1527,7 @@ namespace VELDATIX.Manage
             //------------------------------全科总和--------------------------------------
             mystr += "  <tr align=center ";
             mystr += ">";
-            mystr += "    <td rowspan=\"16\" >";
+            mystr += "    <td rowspan=\"17\" >";
             mystr += "	<b>总分</b>";
             mystr += "	</td>";
 
@@ -1608,12 +1608,28 @@ namespace VELDATIX.Manage
 
             mystr += "  <tr align=center ";
             mystr += ">";
+            mystr += "    <td>" + 0.8 * fen100_sum + "-" + 0.9 * fen100_sum + "</td>";
+            sum_all = 0;
+            for (int i_class = 0; i_class < iclass_count; i_class++)
+            {
+
+                int dd = bll1.Class_downup_num_YN(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(0.8 * fen100_sum), Convert.ToInt32(0.9 * fen100_sum), "=", "");
+                sum_all += dd;
+                mystr += "<td>" + dd + "</td>	";
+
+            }
+
+            mystr += "    <td>" + sum_all + "</td>";
+            mystr += "  </tr>";
+
+            mystr += "  <tr align=center ";
+            mystr += ">";
             mystr += "    <td>" + 0.9 * fen100_sum + "-" + fen100_sum + "</td>";
             sum_all = 0;
             for (int i_class = 0; i_class < iclass_count; i_class++)
             {
 
-                int dd = bll1.Class_downup_num_YN(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(0.9 * fen100_sum), fen100_sum, "=", "");
+                int dd = bll1.Class_downup_num_YN(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(0.9 * fen100_sum), fen100_sum, "=", "=");
                 sum_all += dd;
                 mystr += "<td>" + dd + "</td>	";
 
@@ -2385,7 +2401,7 @@ namespace VELDATIX.Manage
                 i_row++;
                 i_column = 1;
 
-                range = wSheet.get_Range(wSheet.Cells[i_row, 1], wSheet.Cells[i_row + 15, 1]);
+                range = wSheet.get_Range(wSheet.Cells[i_row, 1], wSheet.Cells[i_row + 16, 1]);
                 range.Merge(0);
                 range.Value2 = "总分";
                 i_column++;
@@ -2486,12 +2502,32 @@ namespace VELDATIX.Manage
                 i_column = 2;
 
                 range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
+                range.Value2 = (0.8 * fen100_sum) + "-" + (0.9 * fen100_sum);
+                sum_all = 0;
+                for (int i_class = 0; i_class < iclass_count; i_class++)
+                {
+
+                    int dd = bll1.Class_downup_num_YN(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(0.8 * fen100_sum), Convert.ToInt32(0.9 * fen100_sum), "=", "");
+                    sum_all += dd;
+                    i_column++;
+                    range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
+                    range.Value2 = dd.ToString();
+
+                }
+                i_column++;
+                range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
+                range.Value2 = sum_all.ToString();
+
+                i_row++;
+                i_column = 2;
+
+                range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
                 range.Value2 = (0.9 * fen100_sum) + "-" + fen100_sum;
                 sum_all = 0;
                 for (int i_class = 0; i_class < iclass_count; i_class++)
                 {
 
-                    int dd = bll1.Class_downup_num_YN(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(0.9 * fen100_sum), fen100_sum, "=", "");
+                    int dd = bll1.Class_downup_num_YN(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(0.9 * fen100_sum), fen100_sum, "=", "=");
                     sum_all += dd;
                     i_column++;
                     range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
