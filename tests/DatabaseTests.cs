@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using Xunit;
 
 using static Tests.Site;
@@ -73,6 +74,31 @@ namespace Tests
             int id = subjects.SubjectGetID(name);
             Assert.True(id > 0);
             Assert.Equal(name, subjects.SubjectGetName(id));
+        }
+
+        [Fact]
+        public void ClassStudentsAreListedByAClassNumberThatIsNotANumber()
+        {
+            var students = new BLL.StudentClassBLL();
+            string cls = "c" + Unique(), num = "7" + new Random().Next(10000000, 99999999);
+            students.ADD_Student(cls, "学生" + num, num);
+            using (SqlDataReader dr = students.GetClassStudentByClassNUM(cls))
+            {
+                Assert.True(dr.Read());
+                Assert.Equal(num, dr["StudentNUM"].ToString());
+            }
+        }
+
+        [Fact]
+        public void DistinctRandomNumbersCanFillTheWholeRange()
+        {
+            var common = new BLL.CommonBLL();
+            int[] nums = null;
+            var thread = new System.Threading.Thread(() => nums = common.getNum(5, 1, 5)) { IsBackground = true };
+            thread.Start();
+            Assert.True(thread.Join(10000));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, nums.OrderBy(n => n));
+            Assert.Throws<ArgumentOutOfRangeException>(() => common.getNum(6, 1, 5));
         }
 
         [Fact]

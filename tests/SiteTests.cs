@@ -75,6 +75,12 @@ namespace Tests
             string html = site.Get("Manage/TeacherInfo.aspx");
             Assert.Contains("你没有权限", html);
             Assert.DoesNotContain(uid, html);
+
+            // Posting the form anyway runs none of the page's handlers.
+            string subject = "学科" + uid;
+            site.Get("Manage/SubjectEdit.aspx");
+            site.PostBack(Fields("SubjectName", subject, "BtnSavePowerInfo", "保存"));
+            Assert.Equal(0, new BLL.SubjectBLL().SubjectGetID(subject));
         }
 
         [Fact]
@@ -97,7 +103,9 @@ namespace Tests
             var site = new Site();
             site.Login(uid, "old1");
             site.Get("Manage/UpdatePass.aspx");
-            string html = site.PostBack(Fields("txtOldPass", "old1", "txtPassWord", "new2", "txtCheckPass", "new2", "BtnUpdateUserPass", "修改"));
+            string html = site.PostBack(Fields("txtOldPass", "old2", "txtPassWord", "new2", "txtCheckPass", "new2", "BtnUpdateUserPass", "修改"));
+            Assert.Contains("密码修改失败", html);
+            html = site.PostBack(Fields("txtOldPass", "old1", "txtPassWord", "new2", "txtCheckPass", "new2", "BtnUpdateUserPass", "修改"));
             Assert.Contains("密码修改成功", html);
 
             Assert.Contains("name=\"main\"", new Site().Login(uid, "new2"));
@@ -123,6 +131,11 @@ namespace Tests
 
             html = admin.PostBack(Fields("HSelectID", rows[1].Groups[1].Value + "," + rows[2].Groups[1].Value, "BtnAllDel", "删除所选"));
             Assert.DoesNotContain("<td>" + uid + "</td>", html);
+
+            Assert.Contains("用户登录信息丢失", new Site().Get("Manage/AdminLogs.aspx"));
+            var teacher = new Site();
+            teacher.Login(uid, "p1");
+            Assert.DoesNotContain("<td>" + uid + "</td>", teacher.Get("Manage/AdminLogs.aspx"));
         }
 
         [Fact]
@@ -131,6 +144,8 @@ namespace Tests
             var version = new BLL.VersionBLL();
             version.SQL("update Version set Version_Name='旧版本'");
             new Site().Get("Updata.aspx");
+            Assert.Equal("旧版本", Scalar("select Version_Name from Version"));
+            Admin().Get("Updata.aspx");
             using (var dr = version.GetVersion())
             {
                 Assert.True(dr.Read());

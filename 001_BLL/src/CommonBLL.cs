@@ -17,13 +17,17 @@ namespace BLL
 		public int[] getNum(int num, int minValue, int maxValue)
 		{
 
+			if (num > maxValue - minValue + 1)
+			{//不重复的数不够num个
+				throw new System.ArgumentOutOfRangeException("num");
+			}
 			System.Random r = new System.Random(unchecked((int)System.DateTime.Now.Ticks));
 			int[] a = new int[num];
 			int tmp = 0;
 			for (int i = 0; i < num; i++)
 			{
 
-				tmp = getRandomNum(tmp, minValue, maxValue, r);//获得随机数
+				tmp = getRandomNum(tmp, minValue, maxValue + 1, r);//获得随机数（含maxValue）
 				if (System.Array.IndexOf(a, tmp, 0, i) < 0)
 				{//判断数组是否重新,处理重新
 					a[i] = tmp;

@@ -43,10 +43,8 @@ namespace DAL
         {
             //拆分成字符串
             string[] myStr;
-            // Each piece must parse as an integer; an empty piece (such as from "1,,2" or an empty
-            // string) makes Convert.ToInt32 throw, and ids earlier in the list are already deleted
-            // by then.
-            myStr = ID.Trim().Split(',');
+            // 空的一段（如"1,,2"或末尾的逗号）跳过
+            myStr = ID.Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             //循环调用删除，成功返回1
             for (int i = 0; i < myStr.Length; i++)

@@ -273,7 +273,7 @@ namespace DAL
         {
             string cmdText = "select * from Student where ClassNUM=@ClassNUM";
             SqlParameter[] parameters = new SqlParameter[]{
-					new SqlParameter("@ClassNUM",SqlDbType.Int)};
+					new SqlParameter("@ClassNUM",SqlDbType.VarChar,50)};
             parameters[0].Value = ClassNUM;
             return SQLHelper.GetReader(cmdText, parameters);
         }
@@ -281,7 +281,7 @@ namespace DAL
         {
             string cmdText = "select * from Student where Student_Attribute_ID=0 and ClassNUM=@ClassNUM";
             SqlParameter[] parameters = new SqlParameter[]{
-					new SqlParameter("@ClassNUM",SqlDbType.Int)};
+					new SqlParameter("@ClassNUM",SqlDbType.VarChar,50)};
             parameters[0].Value = ClassNUM;
             return SQLHelper.GetReader(cmdText, parameters);
         }

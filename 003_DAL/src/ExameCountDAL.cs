@@ -217,6 +217,7 @@ namespace DAL
 
                 SQLHelper.ExcuteSQL(sql1, parameters1);//插入另外一条记录
             }
+            Counredr.Close();
             //更新数据
             string sqlu = "update ExameCount set StudentCount=@StudentCount,fensu_sum=@fensu_sum,fensu_avg=@fensu_avg,fensu_30n=@fensu_30n,fensu_60uz=@fensu_60uz,fensu_80uz=@fensu_80uz,fensu_no50=@fensu_no50,fensu_50_60=@fensu_50_60,fensu_60_70=@fensu_60_70,fensu_70_80=@fensu_70_80,fensu_80_90=@fensu_80_90,fensu_90_100=@fensu_90_100 where exam_id=@exam_id and ClassNUM=@ClassNUM and Subject_id=@Subject_id";
             SqlParameter[] parametersu ={
@@ -299,6 +300,7 @@ namespace DAL
 
                 SQLHelper.ExcuteSQL(sqlC, parametersC);
             }
+            redrChengji.Close();
         }
         //班级排序
         public void UpdateStudentClass_PM(int exam_id, string ClassNUM)
@@ -341,6 +343,7 @@ namespace DAL
 
                 SQLHelper.ExcuteSQL(sqlC, parametersC);
             }
+            redrChengji.Close();
         }
 
         //计算成绩结束

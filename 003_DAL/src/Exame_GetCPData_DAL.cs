@@ -19,12 +19,18 @@ namespace DAL
             parameters[2].Value = Subject_id;
             SqlDataReader dr = SQLHelper.GetReader(cmdText, parameters);
             double avg = 0;
-            if (dr.Read())
+            try
             {
-                avg = (double)(dr["fensu_avg"]);
+                if (dr.Read())
+                {
+                    avg = (double)(dr["fensu_avg"]);
 
+                }
             }
-            dr.Close();
+            finally
+            {
+                dr.Close();
+            }
             return avg;
         }
         public double GetClass1Fen4lu(int exam_id, string ClassNUM, int Subject_id)
@@ -41,14 +47,20 @@ namespace DAL
             SqlDataReader dr = SQLHelper.GetReader(cmdText, parameters);
             double fen4lu = 0;
             double avg = 0;
-            if (dr.Read())
+            try
             {
+                if (dr.Read())
+                {
 
-                avg = (Convert.ToDouble(dr["fensu_60uz"]) + Convert.ToDouble(dr["fensu_80uz"])+Convert.ToDouble(dr["fensu_90_100"]))/Convert.ToDouble(dr["StudentCount"])+1-(Convert.ToDouble(dr["fensu_30n"])/ Convert.ToDouble(dr["StudentCount"]));
-                fen4lu = (avg*100+(double)dr["fensu_avg"])/5;
+                    avg = (Convert.ToDouble(dr["fensu_60uz"]) + Convert.ToDouble(dr["fensu_80uz"])+Convert.ToDouble(dr["fensu_90_100"]))/Convert.ToDouble(dr["StudentCount"])+1-(Convert.ToDouble(dr["fensu_30n"])/ Convert.ToDouble(dr["StudentCount"]));
+                    fen4lu = (avg*100+(double)dr["fensu_avg"])/5;
 
+                }
             }
-            dr.Close();
+            finally
+            {
+                dr.Close();
+            }
             return fen4lu;
         }
 

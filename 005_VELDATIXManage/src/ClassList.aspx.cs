@@ -28,7 +28,7 @@ namespace VELDATIX.Manage
             T_PowerMes = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
             if (T_PowerMes.IndexOf("a_a") < 0 && T_PowerMes.IndexOf("a_f") < 0)
             {
-                MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else
             {

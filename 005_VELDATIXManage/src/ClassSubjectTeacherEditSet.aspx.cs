@@ -16,7 +16,7 @@ namespace VELDATIX.Manage
             string T_power = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
             if (T_power.IndexOf("a_c") < 0)
             {
-                MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else
             {

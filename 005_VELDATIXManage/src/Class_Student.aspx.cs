@@ -25,7 +25,7 @@ namespace VELDATIX.Manage
             string Qx = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
             if ((Qx.IndexOf("a_a") < 0) && (Qx.IndexOf("a_f") < 0))
             {
-                MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
                 return;
             }
             if (IsPostBack) { return; }

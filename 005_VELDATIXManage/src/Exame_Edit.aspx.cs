@@ -22,7 +22,7 @@ namespace VELDATIX.Manage
             string T_power = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
             if (T_power.IndexOf("b_e") < 0)
             {
-                MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else
             {

@@ -21,6 +21,7 @@ namespace VELDATIX.Manage
         public string htmlstr = "";
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             if (!IsPostBack)
             {
 
@@ -69,7 +70,7 @@ namespace VELDATIX.Manage
             for (int i = 0; i < subject_dt.Rows.Count; i++)
             {
 
-                htmlstr += "<th >" + subject_dt.Rows[i]["SubjectName"].ToString() + "</th>";
+                htmlstr += "<th >" + HttpUtility.HtmlEncode(subject_dt.Rows[i]["SubjectName"].ToString()) + "</th>";
 
             }
             htmlstr += "                        </tr>";
@@ -80,15 +81,15 @@ namespace VELDATIX.Manage
             {
                 string StudentNUM = dr["StudentNUM"].ToString();
                 htmlstr += "<tr>";
-                htmlstr += "<td><a href=../Manage/Student_Fensu_All.aspx?StudentNUM=" + StudentNUM + ">";
-                htmlstr += dr["StudentName"].ToString();
+                htmlstr += "<td><a href=../Manage/Student_Fensu_All.aspx?StudentNUM=" + HttpUtility.UrlEncode(StudentNUM) + ">";
+                htmlstr += HttpUtility.HtmlEncode(dr["StudentName"].ToString());
                 htmlstr += "</a></td>  ";
                 htmlstr += "<td>";
-                htmlstr +="<a href=../Manage/Student_Fensu_All.aspx?StudentNUM=" + StudentNUM + ">"+StudentNUM +"</a></td>";
+                htmlstr +="<a href=../Manage/Student_Fensu_All.aspx?StudentNUM=" + HttpUtility.UrlEncode(StudentNUM) + ">"+HttpUtility.HtmlEncode(StudentNUM) +"</a></td>";
                 htmlstr += "<td>";
                 htmlstr += ((int)dr["ExameNUM"]).ToString() + "</td>";
                 htmlstr += "<td>";
-                htmlstr += GetClassNameByEIDClassNUM(exame_id, dr["ClassNUM"].ToString()) + "</td>";
+                htmlstr += HttpUtility.HtmlEncode(GetClassNameByEIDClassNUM(exame_id, dr["ClassNUM"].ToString())) + "</td>";
                 for (int i = 0; i < subject_dt.Rows.Count; i++)
                 {
                     double score = bll.GetFensuByEIDStNUMSid(exame_id, StudentNUM, Convert.ToInt32(subject_dt.Rows[i]["Subject_id"].ToString()));
@@ -96,6 +97,7 @@ namespace VELDATIX.Manage
                 }
                 htmlstr += "                        </tr>";
             }
+            dr.Close();
             
            
             htmlstr += "</table>";

@@ -23,7 +23,7 @@ namespace VELDATIX.Manage
             string powers = Common.EncryptString.DeMyEnncrypt(Common.GetMes.GetCookies("T_PowerMes"), 6);
             if (powers.IndexOf("b_b") < 0)
             {
-                Common.MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                Common.MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else if (!IsPostBack)
             {

@@ -18,7 +18,7 @@ namespace VELDATIX.Manage
             CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");//检查用户登录状态
             string strPower = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);//得到系统菜单权限集
             if (strPower.IndexOf("a_a") < 0&&strPower.IndexOf("a_f") < 0)
-            { MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK"); return; }
+            { MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx"); return; }
             
             if (!IsPostBack)
             {

@@ -19,12 +19,17 @@ namespace VELDATIX.Manage
 			string T_PowerMes = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
 			if (T_PowerMes.IndexOf("a_a") < 0)
 			{
-				MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+				MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
 			}
 			Button1.Attributes.Add("onclick", Page.ClientScript.GetPostBackEventReference(Button1, "Click") + ";this.disabled=true; this.value='提交中...';");
 		}
 		protected void Button1_Click(object sender, EventArgs e)
 		{
+			if (!fileId.HasFile)
+			{
+				MessageBox.Show(this.Page, "请选择正确的文件名！", "NoFile");
+				return;
+			}
 			string fileName = Guid.NewGuid().ToString("N") + ".xls";
 			string fileSavePath = Server.MapPath("~/filetemp/");
 			FileOperatpr(fileName, fileSavePath);
@@ -40,12 +45,22 @@ namespace VELDATIX.Manage
 		{
 			string connString = "Provider = Microsoft.Jet.OLEDB.4.0 ; Data Source =  " + savePath + fileName + ";Extended Properties=Excel 8.0";
 			System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(connString);
-			conn.Open();
 			DataSet ds = new DataSet();
-
-			System.Data.OleDb.OleDbDataAdapter sda = new System.Data.OleDb.OleDbDataAdapter("select * from [Sheet1$]", conn);
-			sda.Fill(ds);
-			conn.Close();
+			try
+			{
+				conn.Open();
+				System.Data.OleDb.OleDbDataAdapter sda = new System.Data.OleDb.OleDbDataAdapter("select * from [Sheet1$]", conn);
+				sda.Fill(ds);
+			}
+			catch
+			{
+				System.IO.File.Delete(savePath + fileName);
+				throw;
+			}
+			finally
+			{
+				conn.Close();
+			}
 			DataSetOperator(ds, savePath + fileName);
 		}
 		/// <summary>
@@ -59,6 +74,7 @@ namespace VELDATIX.Manage
 			if (ds.Tables[0].Rows.Count < 1)
 			{
 				MessageBox.Show(this.Page, "没有数据！", "ClassList.aspx", "Suess2");
+				System.IO.File.Delete(filePath);
 			}
 			else
 			{

@@ -22,7 +22,7 @@ namespace VELDATIX.Manage
             string headmly = Common.EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);/////解密
             if (headmly.IndexOf("a_b")<0)
             {
-                MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
                 return;
             }
             else

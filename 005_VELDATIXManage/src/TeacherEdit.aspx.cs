@@ -30,7 +30,7 @@ namespace VELDATIX.Manage
             string LoginRight = Common.EncryptString.DeMyEnncrypt(Common.GetMes.GetCookies("T_PowerMes"), 6);
             if (LoginRight.IndexOf("a_a") < 0)
             {
-                Common.MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                Common.MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else
             {

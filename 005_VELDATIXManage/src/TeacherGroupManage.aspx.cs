@@ -17,7 +17,7 @@ namespace VELDATIX.Manage
            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");//检查用户登录状态
            string strPower = Common.EncryptString.DeMyEnncrypt(Common.GetMes.GetCookies("T_PowerMes"), 6);//得到系统菜单权限集
            if (strPower.IndexOf("a_e") < 0)
-           { Common.MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK"); return; }
+           { Common.MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx"); return; }
            
            if (!IsPostBack)
            {

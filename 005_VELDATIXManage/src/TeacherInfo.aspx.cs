@@ -37,7 +37,7 @@ namespace VELDATIX.Manage
             string LoginRight = Common.EncryptString.DeMyEnncrypt(Common.GetMes.GetCookies("T_PowerMes"), 6);
             if (LoginRight.IndexOf("a_d") < 0)
             {
-                Common.MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                Common.MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else
             {
@@ -123,7 +123,7 @@ namespace VELDATIX.Manage
         }
         protected void cp1_Click(object sender, EventArgs e)
         {
-            if (!string.IsNullOrEmpty(HSelectID.Value.Trim()))
+            if (!string.IsNullOrEmpty(HSelectID.Value.Trim()) && ListBox1.SelectedValue != "")
             {
                 string[] ps = (HSelectID.Value.Trim()).Split(',');
                 for (int i = 0; i < ps.Length; i++)
@@ -135,7 +135,7 @@ namespace VELDATIX.Manage
         }
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (!string.IsNullOrEmpty(HSelectID.Value.Trim()))
+            if (!string.IsNullOrEmpty(HSelectID.Value.Trim()) && ListBox2.SelectedValue != "")
             {
                 string[] ps = (HSelectID.Value.Trim()).Split(',');
                 for (int i = 0; i < ps.Length; i++)
@@ -147,6 +147,11 @@ namespace VELDATIX.Manage
         }
         protected void Button1_Click(object sender, EventArgs e)
         {
+            if (!fileId.HasFile)
+            {
+                Common.MessageBox.Show(this.Page, "请选择正确的文件名！", "NoFile");
+                return;
+            }
 
             string fileName = Guid.NewGuid().ToString("N") + ".xls";  //由服务器生成保存文件名（Excel 8.0格式）
             string savePath = Server.MapPath("~/filetemp/"); //绝对路径
@@ -162,14 +167,25 @@ namespace VELDATIX.Manage
             string strConn = "Provider = Microsoft.Jet.OLEDB.4.0 ; Data Source =  " + savePath + fileName + ";Extended Properties=Excel 8.0";
             //2、创建一个OLEDB连接，并通过连接字符串打开连接
             OleDbConnection oldConn = new OleDbConnection(strConn);
-            oldConn.Open();
             //3、创建一个数据集用来存放表名
             DataSet ds = new DataSet();
-            //4、创建一个数据适配器
-            OleDbDataAdapter oldda = new OleDbDataAdapter("select * from [Sheet1$]", oldConn);
-            oldda.Fill(ds);//5、填充数据
-                           //6、关闭连接
-            oldConn.Close();
+            try
+            {
+                oldConn.Open();
+                //4、创建一个数据适配器
+                OleDbDataAdapter oldda = new OleDbDataAdapter("select * from [Sheet1$]", oldConn);
+                oldda.Fill(ds);//5、填充数据
+            }
+            catch
+            {
+                File.Delete(savePath + fileName);//读不出时删除上传的文件
+                throw;
+            }
+            finally
+            {
+                //6、关闭连接
+                oldConn.Close();
+            }
             //7、对获取到的数据集进行处理
             DataSetOperator(ds, savePath + fileName);
         }
@@ -182,6 +198,7 @@ namespace VELDATIX.Manage
             if (ds.Tables[0].Rows.Count < 1)
             {
                 Response.Write("<script>alert('没有数据！')</script>");//客户端消息框
+                File.Delete(filePath);
             }
             else
             {

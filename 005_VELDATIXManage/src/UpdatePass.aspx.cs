@@ -18,7 +18,11 @@ namespace VELDATIX.Manage
 
         {
             BLL.TeacherBLL bll = new BLL.TeacherBLL();
-            if (bll.UpdateUserPass(Common.GetMes.GetSession("User_ID"), Common.EncryptString.EncryptMD5(txtCheckPass.Text)) > 0)
+            //原密码须正确
+            System.Data.SqlClient.SqlDataReader dr = bll.TeacherGetByUID(Common.GetMes.GetSession("User_ID"));
+            bool bOldPass = dr.Read() && dr["PWD"].ToString() == Common.EncryptString.EncryptMD5(txtOldPass.Text);
+            dr.Close();
+            if (bOldPass && bll.UpdateUserPass(Common.GetMes.GetSession("User_ID"), Common.EncryptString.EncryptMD5(txtCheckPass.Text)) > 0)
             {
                 Common.MessageBox.Show(this.Page, "密码修改成功", "UpdatePass.aspx", "Suess");
             }

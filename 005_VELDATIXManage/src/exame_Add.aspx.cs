@@ -45,7 +45,7 @@ namespace VELDATIX.Manage
             string T_Power = EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6);
             if (T_Power.IndexOf("b_a") < 0)
             {
-                MessageBox.Show(this.Page, "你没有权限...", "Body.aspx", "BACK");
+                MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
             }
             else
             {

@@ -5,7 +5,7 @@ using System.Web.UI;
 namespace Common
 {
     /// <summary>
-    /// 向页面注册客户端提示脚本（不结束本页）
+    /// 向页面注册客户端提示脚本（ShowEnd之外不结束本页）
     /// </summary>
     public static class MessageBox
     {
@@ -24,6 +24,16 @@ namespace Common
         {
             myScriptMes(page, "alert(\"" + HttpUtility.JavaScriptStringEncode(msg) + "\");location.href=\""
                 + HttpUtility.JavaScriptStringEncode(url) + "\";", key);
+        }
+
+        /// <summary>
+        /// 弹出提示后转到url，并结束本页：本页的事件处理不再执行（用于没有权限时）
+        /// </summary>
+        public static void ShowEnd(Page page, string msg, string url)
+        {
+            page.Response.Write("<script type=\"text/javascript\">alert(\"" + HttpUtility.JavaScriptStringEncode(msg) + "\");location.href=\""
+                + HttpUtility.JavaScriptStringEncode(url) + "\";</script>");
+            page.Response.End();
         }
 
         /// <summary>

@@ -9,6 +9,11 @@ namespace VELDATIX
     {
         protected void Page_Load(object sender, EventArgs e)
         {BLL.UpdataBLL bll = new BLL.UpdataBLL();
+            Common.CheckMes.CheckState("User_ID", "UserLogin.aspx", "用户登录信息丢失，请重新登录...");
+            if (Common.EncryptString.DeMyEnncrypt(Common.GetMes.GetCookies("T_PowerMes"), 6).IndexOf("a_e") < 0)
+            {
+                Common.MessageBox.ShowEnd(this.Page, "你没有权限...", "UserLogin.aspx");
+            }
             try
             {
                 bll.Add_Subject_teacher_KeShi();

@@ -49,6 +49,7 @@ namespace VELDATIX
                     Common.SetMes.CreatCookies("GroupName", 10, sqlReader["GroupName"].ToString(),"");
                     Common.SetMes.CreatCookies("T_PowerMes", 10, Common.EncryptString.MyEncrypt(sqlReader["T_PowerMes"].ToString(),true), "");
                 }
+                sqlReader.Close();
                 
 
                 //日志文件
