@@ -71,6 +71,7 @@ namespace VELDATIX.Manage
                 ListBox1.DataBind();
                 ListBox1.Rows = ListBox1.Items.Count;
             }
+            classDr.Close();
             SubjectBLL Subjectbll = new SubjectBLL();
             SqlDataReader SubjetDr = Subjectbll.SubjectGetByID();
             if (SubjetDr.HasRows)
@@ -81,6 +82,7 @@ namespace VELDATIX.Manage
                 ListBox2.DataBind();
                 ListBox2.Rows = ListBox2.Items.Count;
             }
+            SubjetDr.Close();
         }
         protected void Button1_Click(object sender, EventArgs e)
         {
@@ -103,9 +105,9 @@ namespace VELDATIX.Manage
             if (CheckSuccess==1)
             {
                 Session["Mydir"] = HttpContext.Current.Server.MapPath("../");
+                Session["State"] = 1;
                 Thread thread = new Thread(new ThreadStart(ExameAddThread));
                 thread.Start();
-                Session["State"] = 1;
                 OpenProgressBar(this.Page);
             }
         }
@@ -156,6 +158,7 @@ namespace VELDATIX.Manage
                                 SqlDataReader StuDr = Classbll.GetClassStudentByClassNUM(ClassNUM);
                                 if (CheckBox1.Checked)
                                 {
+                                    StuDr.Close();
                                     StuDr = Classbll.GetClassStudentByClassNUM_AID0(ClassNUM);
                                 }
                                 while (StuDr.Read())
@@ -176,6 +179,7 @@ namespace VELDATIX.Manage
                         SqlDataReader StuDr1 = Classbll.GetClassStudentByClassNUM(ClassNUM);
                         if (CheckBox1.Checked)
                         {
+                            StuDr1.Close();
                             StuDr1 = Classbll.GetClassStudentByClassNUM_AID0(ClassNUM);
                         }
                         while (StuDr1.Read())
@@ -517,9 +521,9 @@ namespace VELDATIX.Manage
                             return;
                         }
                         Session["Mydir"] = excelPath;
+                        Session["State"] = 1;
                         Thread thread = new Thread(new ThreadStart(AddExame));
                         thread.Start();
-                        Session["State"] = 1;
                         OpenProgressBar(this.Page);
                     }
                 }
