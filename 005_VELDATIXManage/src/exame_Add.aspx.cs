@@ -298,9 +298,10 @@ namespace VELDATIX.Manage
                     {
                         string SubjetcName=dbtable.Columns[k].Caption.ToString();
                         int SubjetcID = Subjectbll.SubjectGetID(SubjetcName);
-                        if (SubjetcID == 0)
+                        if (SubjetcID == 0)//库中没有此科目则添加
                         {
-                            SubjetcID = Convert.ToInt32(exam_id.ToString() + k.ToString());
+                            Subjectbll.SubjectAdd(SubjetcName);
+                            SubjetcID = Subjectbll.SubjectGetID(SubjetcName);
                         }
                         string SubjectTeacherUID = Subjectbll.SubjectGetTeacher(ClassNUM, SubjetcID);
                         string SubjectTeacherName = Teabll.TeacherGetName(SubjectTeacherUID);
@@ -310,7 +311,8 @@ namespace VELDATIX.Manage
                             #region  学生分数
                             Session["RunName"] = ClassNUM + "学生分数导入(" + j + "/" + Dr2.Count() + ")...";
                             string StudentNUM = Dr2[j][1].ToString();
-                            double stufen = Convert.ToDouble(Dr2[j][k].ToString());
+                            double stufen;
+                            if (!double.TryParse(Dr2[j][k].ToString(), out stufen)) { stufen = -1; }//空白或非数字记为未录入
                             bll.ExameFensuStudentAdd(exam_id,SubjetcID,StudentNUM,stufen);
                             #endregion
                         } 
