@@ -94,7 +94,9 @@ namespace VELDATIX.Manage
                         bll.ExameSbClass_teacherAdd ( eid, Subject_id, sbid, Teacher_id_02, TeacherName_02);//班级学科教师记录
                         for (Int32 m = 0; m < dataRows01.Count(); m++)
                         {
-                            bll.ExameFensuStudentAdd(eid, Subject_id, dataRows01[m][1].ToString(), Convert.ToDouble(dataRows01[m][j].ToString()));//学生分数
+                            double fensu;
+                            if (!double.TryParse(dataRows01[m][j].ToString(), out fensu)) { fensu = -1; }//空白或非数字记为未录入
+                            bll.ExameFensuStudentAdd(eid, Subject_id, dataRows01[m][1].ToString(), fensu);//学生分数
                         }
                     }
                     for (Int32 m = 0; m < dataRows01.Count(); m++)
@@ -117,7 +119,7 @@ namespace VELDATIX.Manage
         protected void Button2_Click(object sender, EventArgs e)
         {
 
-            string fileName = fileId.FileName;		//拿到上传文件的文件名	
+            string fileName = Guid.NewGuid().ToString("N") + ".xls";		//另起文件名，不用客户端给的文件名	
             string savePath = Server.MapPath("~/filetemp/");//保存在项目filetemp目录下
 
             FileOperatpr(fileName, savePath);//避免重名  把文件保存在磁盘上
@@ -180,7 +182,7 @@ namespace VELDATIX.Manage
                         else { kssub_list2 = kssub_list2 + tab2.Rows[i][0].ToString() + "(共" + dataRows01.Count().ToString() + "人)、"; }
 
                     }
-                    Common.SetMes.CreatCookies("excelfilePath", 10, filePath, "");
+                    Session["excelfilePath"] = filePath;
                     dBox.Title = "确认导入信息"; 
                     dBox.DialogType = EDialogBoxType.Confirm;
                     dBox.ShowDialog("学科：" + kssubject_list + "。<br>全级" + ds.Tables[0].Rows.Count + "人：" + kssub_list2 + "。", true);
@@ -228,7 +230,7 @@ namespace VELDATIX.Manage
                 {
                     if (dBox.DialogType != EDialogBoxType.Alert)
                     {
-                        AddExame(GetMes.GetCookies("excelfilePath"));
+                        AddExame(Convert.ToString(Session["excelfilePath"]));
                     }
                 }
             }
