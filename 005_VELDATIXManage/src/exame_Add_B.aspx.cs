@@ -71,6 +71,7 @@ namespace VELDATIX.Manage
 
             ExameBLL bll=new ExameBLL ();
             TeacherBLL bll3= new TeacherBLL();
+            SubjectBLL bll4 = new SubjectBLL();
             string User_id = GetMes.GetCookies("User_ID");
             string name_teacher = bll3.TeacherGetName(GetMes.GetCookies("User_ID"));
 
@@ -88,7 +89,8 @@ namespace VELDATIX.Manage
 
                     for (Int32 j = 4; j < ColSum; j++)//学科记录....分数录入
                     {
-                        int Subject_id = j;
+                        int Subject_id = bll4.SubjectGetID(tab.Columns[j].Caption.ToString());
+                        if (Subject_id == 0) { bll4.SubjectAdd(tab.Columns[j].Caption.ToString()); Subject_id = bll4.SubjectGetID(tab.Columns[j].Caption.ToString()); }//库中没有此科目则添加
                         string Teacher_id_02 = "0";
                         string TeacherName_02 = "无";
                         bll.ExameSbClass_teacherAdd ( eid, Subject_id, sbid, Teacher_id_02, TeacherName_02);//班级学科教师记录
@@ -108,7 +110,7 @@ namespace VELDATIX.Manage
                 //添加科目记录
                 for (Int32 j = 4; j < ColSum; j++)
                 {
-                    int Subject_id = j;
+                    int Subject_id = bll4.SubjectGetID(tab.Columns[j].Caption.ToString());
                     string SubjectName = tab.Columns[j].Caption.ToString();
                     bll.ExameSubjectAdd(eid, Subject_id, SubjectName);//科目记录
                     
