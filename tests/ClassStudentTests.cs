@@ -138,6 +138,11 @@ namespace Tests
             Assert.Equal(0, Count("select SubjectID from Teacher where id=@p0", ids[2]));
             Assert.Equal(6, Count("select TeacherGroupID from Teacher where id=@p0", ids[2]));
             Assert.Equal(2, Count("select TeacherGroupID from Teacher where id=@p0", ids[0]));
+            // No subject or role chosen, or no file to import: nothing changes and the list comes back.
+            site.PostBack(Fields("HSelectID", ids[2].ToString(), "cp1", "x"));
+            Assert.Contains("name=\"chk\"", site.PostBack(Fields("HSelectID", ids[2].ToString(), "Button2", "x")));
+            Assert.Equal(6, Count("select TeacherGroupID from Teacher where id=@p0", ids[2]));
+            Assert.Contains("请选择正确的文件名", site.PostBack(Fields("Button1", "导入")));
 
             site.Get("Manage/TeacherInfo.aspx");
             site.PostBack(Fields("HSelectID", ids[3] + "," + ids[4], "BtnAllDel", "x"));
