@@ -1,3 +1,4 @@
+using Com.LorveNo.Www.TreeControl;
 using Xunit;
 
 namespace Tests
@@ -19,6 +20,18 @@ namespace Tests
             string altered = cookie.Substring(0, 40) + c + cookie.Substring(41);
             Assert.Equal("", Common.EncryptString.DeMyEnncrypt(altered, 6));
             Assert.Equal("", Common.EncryptString.DeMyEnncrypt(powers, 6));
+        }
+
+        /// <summary>Two users answer their confirm dialogs at once: the other page's DialogBox, made and clicked 取消 while
+        /// this page's OnSelect runs, changes neither this dialog's type nor its 确定.</summary>
+        [Fact]
+        public void DialogBoxKeepsEachPagesTypeAndButton()
+        {
+            var mine = new DialogBox { DialogType = EDialogBoxType.Confirm };
+            string seen = null;
+            mine.OnSelect += (s, e) => { new DialogBox().RaisePostBackEvent("OnCancel"); seen = mine.DialogType + "/" + mine.ClickType; };
+            mine.RaisePostBackEvent("OnConfirm");
+            Assert.Equal("Confirm/Confirm", seen);
         }
     }
 }

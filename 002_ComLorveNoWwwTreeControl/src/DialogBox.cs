@@ -43,11 +43,11 @@ namespace Com.LorveNo.Www.TreeControl
         private Button btCancel;
 
         //按键文本（确认）
-        private static string sConfirmButtonText = "确  定";
+        private string sConfirmButtonText = "确  定";
         /// <summary>
         /// 按钮点击类型
         /// </summary>
-        private static EClickType selectEventType;
+        private EClickType selectEventType;
 
         /// <summary>
         /// 按钮点击类型枚举（确认，取消）
@@ -65,13 +65,13 @@ namespace Com.LorveNo.Www.TreeControl
         }
         
         //按键文本（取消）
-        private static string sCancelButtonText = "取  消";
+        private string sCancelButtonText = "取  消";
         //确定按键宽度
-        private static int iConfirmButtonWidth = 70;
+        private int iConfirmButtonWidth = 70;
         //取消按键宽度
-        private static int iCancelButtonWidth = 70;
+        private int iCancelButtonWidth = 70;
         //消息框类型
-        private static EDialogBoxType eTreeDialogBoxType = EDialogBoxType.Alert;
+        private EDialogBoxType eTreeDialogBoxType = EDialogBoxType.Alert;
         /// <summary>
         /// 消息框类型枚举
         /// </summary>
@@ -81,7 +81,7 @@ namespace Com.LorveNo.Www.TreeControl
             set { this.ViewState["TreeDialogBox_ShowType"] = eTreeDialogBoxType = value; }
         }
         //错误消息
-        private static string sMsg = "错误信息";
+        private string sMsg = "错误信息";
         /// <summary>
         /// 错误消息
         /// </summary>
@@ -96,7 +96,7 @@ namespace Com.LorveNo.Www.TreeControl
             set { this.ViewState["TreeDialogBox_Msg"] = sMsg = value; }
         }
         //标题
-        private static string sTitle = "【系统提示信息】";
+        private string sTitle = "【系统提示信息】";
         /// <summary>
         /// 标题
         /// </summary>
@@ -112,29 +112,29 @@ namespace Com.LorveNo.Www.TreeControl
             }
         }
         //是否显示错误层
-        private static bool bShowType = false;
+        private bool bShowType = false;
         //遮盖层透明度
-        private static int iOverlayBackColorOpacity = 30;
+        private int iOverlayBackColorOpacity = 30;
         //错误消息层z轴
-        private static int iBackColorz_index = 99999;
+        private int iBackColorz_index = 99999;
         //遮盖层背景颜色
-        private static string sOverlayBackColor = "#36CDFF";
+        private string sOverlayBackColor = "#36CDFF";
         //消息头部背景图片
-        private static string sDialogBoxHeadImgUrl = "";
+        private string sDialogBoxHeadImgUrl = "";
         //消息关闭图片
-        private static string sDialogBoxColseImgUrl = "";
+        private string sDialogBoxColseImgUrl = "";
         //关闭按钮图片高度
-        private static float fCloseImgHeight = 16f;
+        private float fCloseImgHeight = 16f;
         //关闭按钮图片宽度
-        private static float fCloseImgWidth = 16f;
+        private float fCloseImgWidth = 16f;
         //消息背景图片图片
-        private static string sDialogBoxBackImgUrl = "";
+        private string sDialogBoxBackImgUrl = "";
         //警告图片
-        private static string sDialogBoxAdmonitionImgUrl = "";
+        private string sDialogBoxAdmonitionImgUrl = "";
         //警告图片高度
-        private static float fAdmonitionImgHeight = 52f;
+        private float fAdmonitionImgHeight = 52f;
         //警告图片宽度
-        private static float fAdmonitionImgWidth = 64f;
+        private float fAdmonitionImgWidth = 64f;
         /// <summary>
         /// 控件构造函数
         /// </summary>
@@ -239,7 +239,7 @@ namespace Com.LorveNo.Www.TreeControl
                 }
                 return sText;
             }
-            set { txtText.Text = sText = value; }
+            set { this.ViewState["TreeDialogBox_Text"] = txtText.Text = sText = value; }
         }
         /// <summary>
         /// 消息标题关闭图片地址
@@ -563,7 +563,7 @@ namespace Com.LorveNo.Www.TreeControl
             writer.AddAttribute(HtmlTextWriterAttribute.Id, "TreeDialogBoxTable_Table_MsgLb");
             writer.AddAttribute(HtmlTextWriterAttribute.Name, "TreeDialogBoxTable_Table_MsgLb");
             writer.RenderBeginTag(HtmlTextWriterTag.Label);
-            writer.WriteLine(HttpUtility.HtmlEncode(MsgBuild(sMsg)));
+            writer.WriteLine(HttpUtility.HtmlEncode(sMsg));
             writer.RenderEndTag();
             writer.RenderEndTag();
             writer.RenderEndTag();
@@ -665,7 +665,7 @@ namespace Com.LorveNo.Www.TreeControl
             //如果需要显示警告框
             if (bShowType)
             {
-                pJavaScriptWriter.AddLine("TreeDialogBoxShowMsg(\"" + HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(MsgBuild(sMsg))) + "\");");
+                pJavaScriptWriter.AddLine("TreeDialogBoxShowMsg(\"" + HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(sMsg)) + "\");");
             }
             return pJavaScriptWriter.ToString();
         }
@@ -836,8 +836,8 @@ namespace Com.LorveNo.Www.TreeControl
         }
         #endregion
         //提示消息
-        private static string sText = "请输入内容：";
+        private string sText = "请输入内容：";
         //状态
-        private static bool _bIsEvent = true;
+        private bool _bIsEvent = true;
     }
 }
