@@ -94,8 +94,11 @@ namespace VELDATIX.Manage
             if ((TextBox1.Text == "") || (TextBox2.Text == ""))
             {Response.Write("<script>alert('请输入考号的范围！')</script>"); return;}
 
-            if ((0 > Convert.ToInt32(TextBox1.Text)) || ((Convert.ToInt32(TextBox1.Text)) > Convert.ToInt32(TextBox2.Text)))
+            if (!Common.CheckMes.IsInt(TextBox1.Text) || !Common.CheckMes.IsInt(TextBox2.Text) || (0 > Convert.ToInt32(TextBox1.Text)) || ((Convert.ToInt32(TextBox1.Text)) > Convert.ToInt32(TextBox2.Text)))
             { Response.Write("<script>alert('你输入的考号范围不正确！')</script>"); return; }
+
+            if (HSelectID.Value == "")
+            { Response.Write("<script>alert('请选择科目！')</script>"); return; }
 
             Subject_idLabel.Text = HSelectID.Value;
             LoadData();
@@ -127,16 +130,23 @@ namespace VELDATIX.Manage
 
             string[] temp_StudentNUMs = StudentNUMs.Value.Trim().Split(',');
 
+            if (temp_str.Length != temp_StudentNUMs.Length)//分数中有逗号时分不清是谁的分数
+            { Response.Write("<script>alert('分数中不能有逗号！')</script>"); return; }
+
+            int bad = 0;
             for (int i = 0; i < temp_str.Length; i++)
             {
                 if (temp_str[i] == "") { temp_str[i] = "-1"; }
 
-                bll.SetFensuByEIDStNUMSid(Convert.ToInt32(Exameidtemp.Text), temp_StudentNUMs[i], Convert.ToInt32(Subject_idLabel.Text), Convert.ToDouble(temp_str[i]));
+                double fen;
+                if (!double.TryParse(temp_str[i], out fen)) { bad++; continue; }//分数不正确的不更新
+
+                bll.SetFensuByEIDStNUMSid(Convert.ToInt32(Exameidtemp.Text), temp_StudentNUMs[i], Convert.ToInt32(Subject_idLabel.Text), fen);
             }
 
             Repeater2.DataSource = bll.ExameStudentByENUM(Convert.ToInt32(Exameidtemp.Text), Convert.ToInt32(TextBox1.Text), Convert.ToInt32(TextBox2.Text));
             Repeater2.DataBind();
-            Response.Write("<script>alert('更新成功！')</script>");
+            Response.Write("<script>alert('更新成功！" + (bad > 0 ? bad + "个分数输入不正确，没有更新！" : "") + "')</script>");
         }
     }
 }
