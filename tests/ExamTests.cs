@@ -138,6 +138,13 @@ namespace Tests
             var rows = new BLL.ExameBLL().ExameSubjectDTByEID(id).Rows;
             Assert.Equal(120, Convert.ToInt32(rows[0]["fen100"]));
             Assert.Equal(100, Convert.ToInt32(rows[1]["fen100"]));
+
+            // Another subject's box left blank doesn't stop the save; letters in the saved box are refused.
+            site.PostBack(Fields("RpPowerUser$ctl00$TextBox1", "110", "RpPowerUser$ctl01$TextBox1", "", "RpPowerUser$ctl00$TextBox1Save.x", "5", "RpPowerUser$ctl00$TextBox1Save.y", "5"));
+            Assert.Contains("alert('修改成功')", site.Html);
+            site.PostBack(Fields("RpPowerUser$ctl00$TextBox1", "abc", "RpPowerUser$ctl00$TextBox1Save.x", "5", "RpPowerUser$ctl00$TextBox1Save.y", "5"));
+            Assert.Contains("alert('满分输入不正确！')", site.Html);
+            Assert.Equal(110, Convert.ToInt32(new BLL.ExameBLL().ExameSubjectDTByEID(id).Rows[0]["fen100"]));
         }
 
         [Fact]

@@ -57,9 +57,11 @@ namespace VELDATIX.Manage
 
                 for (int i = 0; i < RpPowerUser.Items.Count; i++)
                 {
-                    int Fen100 = Convert.ToInt32(((TextBox)RpPowerUser.Items[i].FindControl("TextBox1")).Text);
                     if (_ID == Convert.ToInt32(((ImageButton)RpPowerUser.Items[i].FindControl("TextBox1Save")).CommandArgument))
                     {
+                        int Fen100;
+                        if (!int.TryParse(((TextBox)RpPowerUser.Items[i].FindControl("TextBox1")).Text, out Fen100))
+                        { Response.Write("<script>alert('满分输入不正确！')</script>"); break; }
 
                         bll.ExameSubjectFen100Edit(_ID, Fen100);
                         Response.Write("<script>alert('修改成功')</script>");
@@ -97,6 +99,7 @@ namespace VELDATIX.Manage
                     bll.ExameFensuStudentDelbyStudentNUM(exame_id, dr["StudentNUM"].ToString());//删除分数
                     bll.ExameStudentDelByEIDSTNUM(exame_id, dr["StudentNUM"].ToString());//删除考生
                 }
+                dr.Close();
 
                 bll.ExameCountDelbyexam_id(exame_id, ClassNUM);
                 bll.ExameClassDelbyexam_id(exame_id, ClassNUM);//删除考试班级
@@ -138,6 +141,7 @@ namespace VELDATIX.Manage
                     bll.SetExameStudentExameNUM((int)dr["id"], map[i]);
                     i++;
                 }
+                dr.Close();
             }
             LoadData();
         }
@@ -158,11 +162,18 @@ namespace VELDATIX.Manage
         {
             string connString = "Provider = Microsoft.Jet.OLEDB.4.0 ; Data Source =  " + savePath + fileName + ";Extended Properties=Excel 8.0";
             OleDbConnection conn = new OleDbConnection(connString);
-            conn.Open();
             DataSet ds = new System.Data.DataSet();
-            OleDbDataAdapter cmd = new OleDbDataAdapter("select * from [Sheet1$]", conn);            
-            cmd.Fill(ds);
-            conn.Close();
+            try
+            {
+                conn.Open();
+                OleDbDataAdapter cmd = new OleDbDataAdapter("select * from [Sheet1$]", conn);
+                cmd.Fill(ds);
+            }
+            finally
+            {
+                conn.Close();
+                System.IO.File.Delete(savePath + fileName);//读完即删除上传的文件
+            }
             DataSetOperator(ds, savePath + fileName);
         }
         /// <summary>
@@ -232,6 +243,8 @@ namespace VELDATIX.Manage
             Microsoft.Office.Interop.Excel.Workbook wb = Excel.Workbooks.Open(Server.MapPath("../filetemp/学生考号导入模板" + Exameidtemp.Text + ".xls"),
                 Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing,
                 Nothing, Nothing);
+            SqlDataReader DR = null;
+            bool ok = true;//出错时不下载，显示错误信息
             try
             {
                 //3、操作数据
@@ -241,7 +254,7 @@ namespace VELDATIX.Manage
                 WorkSheetData.get_Range(Convert.ToChar(66) + 1.ToString(), Nothing).Value2 = "考号";
                 WorkSheetData.get_Range(Convert.ToChar(67) + 1.ToString(), Nothing).Value2 = "姓名";
 
-                SqlDataReader DR = bll.ExameClassStudentByEID(Convert.ToInt32(Exameidtemp.Text),"");
+                DR = bll.ExameClassStudentByEID(Convert.ToInt32(Exameidtemp.Text),"");
                 int i = 0;
                 while (DR.Read())
                 {
@@ -255,19 +268,28 @@ namespace VELDATIX.Manage
             }
             catch (Exception se)
             {
-                wb.Save();
-                wb.Close(Nothing, Nothing, Nothing);
-                Excel.Quit();
+                if (DR != null) DR.Close();
+                ok = false;
                 Response.Write("发生异常,数据已回滚\n" + "信息\n" + se.Message);
             }
             finally
             {
-                //4、关闭Execl
+                //4、关闭Execl（只在这里关闭一次）
                 wb.Save();
                 wb.Close(Nothing, Nothing, Nothing);
                 Excel.Quit();
+                try
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(wb);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Excel);
+                }
+                catch (ArgumentException)
+                {
+                    // Mono releases only its own COM proxies: the workbook objects are then left to the GC
+                }
                 //5、下载Execl
-                Response.Redirect("../filetemp/学生考号导入模板" + Exameidtemp.Text + ".xls");
+                if (ok)
+                    Response.Redirect("../filetemp/学生考号导入模板" + Exameidtemp.Text + ".xls");
             }
             this.EnableViewState = false;
         }
@@ -282,6 +304,8 @@ namespace VELDATIX.Manage
             Microsoft.Office.Interop.Excel.Workbook wb = Excel.Workbooks.Open(Server.MapPath("../filetemp/考生信息" + Exameidtemp.Text + ".xls"),
                 Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing,
                 Nothing, Nothing);
+            SqlDataReader DR = null;
+            bool ok = true;//出错时不下载，显示错误信息
             try
             {
                 //3、操作数据
@@ -291,7 +315,7 @@ namespace VELDATIX.Manage
                 WorkSheetData.get_Range(Convert.ToChar(66) + 1.ToString(), Nothing).Value2 = "考号";
                 WorkSheetData.get_Range(Convert.ToChar(67) + 1.ToString(), Nothing).Value2 = "姓名";
                 WorkSheetData.get_Range(Convert.ToChar(68) + 1.ToString(), Nothing).Value2 = "所在班级";
-                SqlDataReader DR = bll.ExameClassStudentByEID(Convert.ToInt32(Exameidtemp.Text), "");
+                DR = bll.ExameClassStudentByEID(Convert.ToInt32(Exameidtemp.Text), "");
                 int i = 0;
                 while (DR.Read())
                 {
@@ -306,19 +330,28 @@ namespace VELDATIX.Manage
             }
             catch (Exception se)
             {
-                wb.Save();
-                wb.Close(Nothing, Nothing, Nothing);
-                Excel.Quit();
+                if (DR != null) DR.Close();
+                ok = false;
                 Response.Write("发生异常,数据已回滚\n" + "信息\n" + se.Message);
             }
             finally
             {
-                //4、关闭Execl
+                //4、关闭Execl（只在这里关闭一次）
                 wb.Save();
                 wb.Close(Nothing, Nothing, Nothing);
                 Excel.Quit();
+                try
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(wb);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Excel);
+                }
+                catch (ArgumentException)
+                {
+                    // Mono releases only its own COM proxies: the workbook objects are then left to the GC
+                }
                 //5、下载Execl
-                Response.Redirect("../filetemp/考生信息" + Exameidtemp.Text + ".xls");
+                if (ok)
+                    Response.Redirect("../filetemp/考生信息" + Exameidtemp.Text + ".xls");
             }
             this.EnableViewState = false;
         }
