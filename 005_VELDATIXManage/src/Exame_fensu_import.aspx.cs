@@ -92,15 +92,20 @@ namespace VELDATIX.Manage
 
             OleDbConnection odbcConn = new OleDbConnection(odbcConnStr);
 
-            odbcConn.Open();
-
             DataSet ds = new DataSet();
 
-            OleDbDataAdapter da = new OleDbDataAdapter("select * from [Sheet1$]", odbcConn);
+            try
+            {
+                odbcConn.Open();
 
-            da.Fill(ds);
+                OleDbDataAdapter da = new OleDbDataAdapter("select * from [Sheet1$]", odbcConn);
 
-            odbcConn.Close();
+                da.Fill(ds);
+            }
+            finally
+            {
+                odbcConn.Close();
+            }
 
             DataSetOperator(ds, savePath + fileName);
 
@@ -189,21 +194,27 @@ namespace VELDATIX.Manage
 
             OleDbConnection odbcConn = new OleDbConnection(odbcConnStr);
 
-            odbcConn.Open();
-
             DataSet ds = new DataSet();
 
-            OleDbDataAdapter da = new OleDbDataAdapter("select * from [Sheet1$]", odbcConn);
+            try
+            {
+                odbcConn.Open();
 
-            da.Fill(ds);
+                OleDbDataAdapter da = new OleDbDataAdapter("select * from [Sheet1$]", odbcConn);
 
-            odbcConn.Close();
+                da.Fill(ds);
+            }
+            finally
+            {
+                odbcConn.Close();
+            }
 
             string strSubjectName = "";
             DataTable ddd = ds.Tables[0];
             DataRow[] DSSs = ddd.Select();
             int k = 0;
             int kkk = ddd.Columns.Count;
+            int bad = 0;//分数或考号不正确、没有导入的格数
             for (k = 2; k < kkk; k++)
             {
                 if (bll.GetExameSubjectID(exameID, ddd.Columns[k].Caption.ToString()) > 0)
@@ -214,19 +225,25 @@ namespace VELDATIX.Manage
                     {
                         for (int kk = 0; kk < ddd.Rows.Count; kk++)
                         {
-                            bll.SetFensuByEIDStNUMSid(exameID, ddd.Rows[kk][0].ToString(), bll.GetExameSubjectID(exameID, ddd.Columns[k].Caption.ToString()), Convert.ToDouble(ddd.Rows[kk][k].ToString()));
+                            double fen;
+                            if (!Double.TryParse(ddd.Rows[kk][k].ToString() == "" ? "-1" : ddd.Rows[kk][k].ToString(), out fen)) { bad++; continue; }//空格为未录分，分数不正确的不导入
+                            bll.SetFensuByEIDStNUMSid(exameID, ddd.Rows[kk][0].ToString(), bll.GetExameSubjectID(exameID, ddd.Columns[k].Caption.ToString()), fen);
                         }
                     }
                     else
                     {
                         for (int kk = 0; kk < ddd.Rows.Count; kk++)
                         {
-                            bll.SetFensuByEIDStNUMSid(exameID, bll.GetStudentNUMByExameNUM(exameID, Convert.ToInt32(ddd.Rows[kk][0].ToString())), bll.GetExameSubjectID(exameID, ddd.Columns[k].Caption.ToString()), Convert.ToDouble(ddd.Rows[kk][k].ToString()));
+                            double fen;
+                            int exameNUM;
+                            if (!Double.TryParse(ddd.Rows[kk][k].ToString() == "" ? "-1" : ddd.Rows[kk][k].ToString(), out fen) || !int.TryParse(ddd.Rows[kk][0].ToString(), out exameNUM)) { bad++; continue; }//空格为未录分，分数或考号不正确的不导入
+                            bll.SetFensuByEIDStNUMSid(exameID, bll.GetStudentNUMByExameNUM(exameID, exameNUM), bll.GetExameSubjectID(exameID, ddd.Columns[k].Caption.ToString()), fen);
                         }
                     }
                 }
 
             }
+            Session["RunName"] = bad > 0 ? bad + "个分数或考号不正确，没有导入" : "";
             Session["State"] = 100;
         }
         public static void OpenProgressBar(Page Page)
@@ -377,6 +394,8 @@ namespace VELDATIX.Manage
                 //设置是否可见
                 excelApp.Visible = false;
                 Excel.Workbook sheet = excelApp.Workbooks.Open(Server.MapPath("../filetemp/导出的学生原始成绩" + Exameidtemp.Text + ".xls"), missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
+                SqlDataReader rsss = null;
+                bool ok = true;//出错时不下载，显示错误信息
                 try
                 {
 
@@ -416,7 +435,7 @@ namespace VELDATIX.Manage
                     }
 
                     sid += "\n";
-                    SqlDataReader rsss = bll.ExameClassStudentByEID(Convert.ToInt32(Exameidtemp.Text), "");
+                    rsss = bll.ExameClassStudentByEID(Convert.ToInt32(Exameidtemp.Text), "");
 
                     for (int i = 0; rsss.Read(); i++)//考试班级信息表LIST
                     {
@@ -459,9 +478,8 @@ namespace VELDATIX.Manage
                 }
                 catch (Exception ex)
                 {
-                    sheet.Save();
-                    sheet.Close(missing, missing, missing);
-                    excelApp.Quit();
+                    if (rsss != null) rsss.Close();
+                    ok = false;
                     Response.Write("发生异常,数据已回滚<br>信息<br>" + ex.Message);
                 }
                 finally
@@ -469,7 +487,17 @@ namespace VELDATIX.Manage
                     sheet.Save();
                     sheet.Close(missing, missing, missing);
                     excelApp.Quit();
-                    Response.Redirect("../filetemp/导出的学生原始成绩" + Exameidtemp.Text + ".xls");
+                    try
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(sheet);
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
+                    }
+                    catch (ArgumentException)
+                    {
+                        // Mono releases only its own COM proxies: the workbook objects are then left to the GC
+                    }
+                    if (ok)
+                        Response.Redirect("../filetemp/导出的学生原始成绩" + Exameidtemp.Text + ".xls");
                 }
 
                 this.EnableViewState = false;
