@@ -270,14 +270,20 @@ namespace VELDATIX.Manage
             {
                 if (DR != null) DR.Close();
                 ok = false;
+                wb.Save();
+                wb.Close(Nothing, Nothing, Nothing);
+                Excel.Quit();
                 Response.Write("发生异常,数据已回滚\n" + "信息\n" + se.Message);
             }
             finally
             {
-                //4、关闭Execl（只在这里关闭一次）
-                wb.Save();
-                wb.Close(Nothing, Nothing, Nothing);
-                Excel.Quit();
+                //4、关闭Execl（出错时已在catch中关闭）
+                if (ok)
+                {
+                    wb.Save();
+                    wb.Close(Nothing, Nothing, Nothing);
+                    Excel.Quit();
+                }
                 try
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(wb);
@@ -332,14 +338,20 @@ namespace VELDATIX.Manage
             {
                 if (DR != null) DR.Close();
                 ok = false;
+                wb.Save();
+                wb.Close(Nothing, Nothing, Nothing);
+                Excel.Quit();
                 Response.Write("发生异常,数据已回滚\n" + "信息\n" + se.Message);
             }
             finally
             {
-                //4、关闭Execl（只在这里关闭一次）
-                wb.Save();
-                wb.Close(Nothing, Nothing, Nothing);
-                Excel.Quit();
+                //4、关闭Execl（出错时已在catch中关闭）
+                if (ok)
+                {
+                    wb.Save();
+                    wb.Close(Nothing, Nothing, Nothing);
+                    Excel.Quit();
+                }
                 try
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(wb);

@@ -480,13 +480,19 @@ namespace VELDATIX.Manage
                 {
                     if (rsss != null) rsss.Close();
                     ok = false;
+                    sheet.Save();
+                    sheet.Close(missing, missing, missing);
+                    excelApp.Quit();
                     Response.Write("发生异常,数据已回滚<br>信息<br>" + ex.Message);
                 }
                 finally
                 {
-                    sheet.Save();
-                    sheet.Close(missing, missing, missing);
-                    excelApp.Quit();
+                    if (ok)//出错时已在catch中关闭
+                    {
+                        sheet.Save();
+                        sheet.Close(missing, missing, missing);
+                        excelApp.Quit();
+                    }
                     try
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(sheet);
