@@ -357,13 +357,13 @@ namespace VELDATIX.Manage
             {
                 sr = new StreamReader(ModelPath, ec);
                 sTemplet = sr.ReadToEnd();
+                sr.Close();
 
             }
             catch (Exception ex)
             {
                 System.Web.HttpContext.Current.Response.Write(ex.Message);
                 System.Web.HttpContext.Current.Response.End();
-                sr.Close();
             }
             //保存URL
             string ShowHtmlURL = "../HTMLPage/ExameShow_" + exame_id + ".html";
@@ -389,7 +389,7 @@ namespace VELDATIX.Manage
             }
             finally
             {
-                sw.Close();
+                if (sw != null) { sw.Close(); }
             }
             return true;
         }
@@ -421,7 +421,7 @@ namespace VELDATIX.Manage
                 double[] Stotal = new double[student_sum_all[i_class]];
 
 
-                mystr += "<strong>" + dt_class.Rows[i_class]["ClassName"].ToString() + "</strong>";
+                mystr += "<strong>" + HttpUtility.HtmlEncode(dt_class.Rows[i_class]["ClassName"].ToString()) + "</strong>";
                 mystr += "                <table cellpadding=\"3\" cellspacing=\"1\" class=\"Admin_Table2\">";
                 mystr += "                    <thead>";
                 mystr += "                        <tr class=\"Admin_Table_Title\">";
@@ -430,7 +430,7 @@ namespace VELDATIX.Manage
                 mystr += "                            <th >考号</th>";
                 for (int i_subject = 0; i_subject < dt_subject.Rows.Count; i_subject++)
                 {
-                    mystr += "<th >" + dt_subject.Rows[i_subject]["SubjectName"].ToString() + "</th>";
+                    mystr += "<th >" + HttpUtility.HtmlEncode(dt_subject.Rows[i_subject]["SubjectName"].ToString()) + "</th>";
                 }
                 mystr += "                            <th>总分</th>";
                 mystr += "                            <th>平均分</th>";
@@ -445,10 +445,10 @@ namespace VELDATIX.Manage
                 {
                     mystr += "<tr>";
                     mystr += "<td>";
-                    mystr += dt_student.Rows[i_student]["StudentName"].ToString();
+                    mystr += HttpUtility.HtmlEncode(dt_student.Rows[i_student]["StudentName"].ToString());
                     mystr += "</td>  ";
                     mystr += "<td>";
-                    mystr += dt_student.Rows[i_student]["StudentNUM"].ToString() + "</td>";
+                    mystr += HttpUtility.HtmlEncode(dt_student.Rows[i_student]["StudentNUM"].ToString()) + "</td>";
                     mystr += "<td>";
                     mystr += dt_student.Rows[i_student]["ExameNUM"].ToString() + "</td>";
 
@@ -486,7 +486,7 @@ namespace VELDATIX.Manage
             mystr += "    <td colspan=\"2\" >班别</td>";
             for (int i_class = 0; i_class < iclass_count; i_class++)
             {
-                mystr += "    <td>" + dt_class.Rows[i_class]["ClassName"].ToString() + "</td>";
+                mystr += "    <td>" + HttpUtility.HtmlEncode(dt_class.Rows[i_class]["ClassName"].ToString()) + "</td>";
             }
             mystr += "    <td rowspan=\"2\" >全级<br />";
             mystr += "      </td>";
@@ -497,7 +497,7 @@ namespace VELDATIX.Manage
             mystr += "    <td colspan=\"2\" >班任</td>";
             for (int i_class = 0; i_class < iclass_count; i_class++)
             {
-                mystr += "    <td>" + dt_class.Rows[i_class]["TeacherName"].ToString() + "</td>";
+                mystr += "    <td>" + HttpUtility.HtmlEncode(dt_class.Rows[i_class]["TeacherName"].ToString()) + "</td>";
             }
             mystr += "  </tr>";
 
@@ -522,13 +522,13 @@ namespace VELDATIX.Manage
                  mystr += "  <tr align=center ";
                 mystr += ">";
                 mystr += "    <td rowspan=\"19\" >";
-                mystr += "	<b>" + dt_subject.Rows[i_subject]["SubjectName"].ToString() + "</b>";
+                mystr += "	<b>" + HttpUtility.HtmlEncode(dt_subject.Rows[i_subject]["SubjectName"].ToString()) + "</b>";
                 mystr += "	</td>";
 
                 mystr += "    <td>科任</td>";
                 for (int i_class = 0; i_class < iclass_count; i_class++)
                 {
-                    mystr += "<td>" + bll1.ExameSubjectTeacherName(exame_id, Convert.ToInt32(dt_subject.Rows[i_subject]["Subject_id"].ToString()), dt_class.Rows[i_class]["ClassNUM"].ToString()) + "</td>	";
+                    mystr += "<td>" + HttpUtility.HtmlEncode(bll1.ExameSubjectTeacherName(exame_id, Convert.ToInt32(dt_subject.Rows[i_subject]["Subject_id"].ToString()), dt_class.Rows[i_class]["ClassNUM"].ToString())) + "</td>	";
                 }
 
                 mystr += "    <td>　</td>";
@@ -1059,7 +1059,7 @@ namespace VELDATIX.Manage
 
 //----------------------------------------------------------------------
             }
-            WriteFile(getExameName(exame_id), mystr, exame_id);
+            WriteFile(HttpUtility.HtmlEncode(getExameName(exame_id)), mystr, exame_id);
         }
 
 
@@ -1080,12 +1080,13 @@ namespace VELDATIX.Manage
             {
                 sr = new StreamReader(ModelPath, ec);
                 sTemplet = sr.ReadToEnd();
+                sr.Close();
 
             }
             catch (Exception ex)
             {
-                System.Web.HttpContext.Current.Response.Write(ex.Message);
-                System.Web.HttpContext.Current.Response.End();
+                Session["RunName"] = ex.Message;
+                return false;
             }
             //保存URL
             string ShowHtmlURL = @"\HTMLPage\ExameShow_" + exame_id + ".html";
@@ -1105,12 +1106,12 @@ namespace VELDATIX.Manage
             }
             catch (Exception ex)
             {
-                System.Web.HttpContext.Current.Response.Write(ex.Message);
-                System.Web.HttpContext.Current.Response.End();
+                Session["RunName"] = ex.Message;
+                return false;
             }
             finally
             {
-                sw.Close();
+                if (sw != null) { sw.Close(); }
             }
             return true;
         }
@@ -1147,7 +1148,7 @@ namespace VELDATIX.Manage
                 double[] Stotal = new double[student_sum_all[i_class]];
 
 
-                mystr += "<strong>" + dt_class.Rows[i_class]["ClassName"].ToString() + "</strong>";
+                mystr += "<strong>" + HttpUtility.HtmlEncode(dt_class.Rows[i_class]["ClassName"].ToString()) + "</strong>";
                 mystr += "                <table cellpadding=\"3\" cellspacing=\"1\" class=\"Admin_Table2\">";
                 mystr += "                    <thead>";
                 mystr += "                        <tr class=\"Admin_Table_Title\">";
@@ -1156,7 +1157,7 @@ namespace VELDATIX.Manage
                 mystr += "                            <th >考号</th>";
                 for (int i_subject = 0; i_subject < dt_subject.Rows.Count; i_subject++)
                 {
-                    mystr += "<th >" + dt_subject.Rows[i_subject]["SubjectName"].ToString() + "</th>";
+                    mystr += "<th >" + HttpUtility.HtmlEncode(dt_subject.Rows[i_subject]["SubjectName"].ToString()) + "</th>";
                 }
                 mystr += "                            <th>总分</th>";
                 mystr += "                            <th>平均分</th>";
@@ -1170,11 +1171,11 @@ namespace VELDATIX.Manage
                 for (int i_student = 0; i_student < student_sum_all[i_class]; i_student++)
                 {
                     mystr += "<tr>";
-                    mystr += "<td><a href=../Manage/Student_Fensu_All.aspx?StudentNUM="+dt_student.Rows[i_student]["StudentNUM"].ToString()+">";
-                    mystr += dt_student.Rows[i_student]["StudentName"].ToString();
+                    mystr += "<td><a href=../Manage/Student_Fensu_All.aspx?StudentNUM="+HttpUtility.UrlEncode(dt_student.Rows[i_student]["StudentNUM"].ToString())+">";
+                    mystr += HttpUtility.HtmlEncode(dt_student.Rows[i_student]["StudentName"].ToString());
                     mystr += "</a></td>  ";
                     mystr += "<td>";
-                    mystr += "<a href=../Manage/Student_Fensu_All.aspx?StudentNUM="+dt_student.Rows[i_student]["StudentNUM"].ToString()+">"+dt_student.Rows[i_student]["StudentNUM"].ToString() + "</a></td>";
+                    mystr += "<a href=../Manage/Student_Fensu_All.aspx?StudentNUM="+HttpUtility.UrlEncode(dt_student.Rows[i_student]["StudentNUM"].ToString())+">"+HttpUtility.HtmlEncode(dt_student.Rows[i_student]["StudentNUM"].ToString()) + "</a></td>";
                     mystr += "<td>";
                     mystr += dt_student.Rows[i_student]["ExameNUM"].ToString() + "</td>";
 
@@ -1211,7 +1212,7 @@ namespace VELDATIX.Manage
             mystr += "    <td colspan=\"2\" >班别</td>";
             for (int i_class = 0; i_class < iclass_count; i_class++)
             {
-                mystr += "    <td>" + dt_class.Rows[i_class]["ClassName"].ToString() + "</td>";
+                mystr += "    <td>" + HttpUtility.HtmlEncode(dt_class.Rows[i_class]["ClassName"].ToString()) + "</td>";
             }
             mystr += "    <td rowspan=\"2\" >全级<br />";
             mystr += "      </td>";
@@ -1222,7 +1223,7 @@ namespace VELDATIX.Manage
             mystr += "    <td colspan=\"2\" >班任</td>";
             for (int i_class = 0; i_class < iclass_count; i_class++)
             {
-                mystr += "    <td>" + dt_class.Rows[i_class]["TeacherName"].ToString() + "</td>";
+                mystr += "    <td>" + HttpUtility.HtmlEncode(dt_class.Rows[i_class]["TeacherName"].ToString()) + "</td>";
             }
             mystr += "  </tr>";
 
@@ -1250,13 +1251,13 @@ namespace VELDATIX.Manage
                 mystr += "  <tr align=center ";
                 mystr += ">";
                 mystr += "    <td rowspan=\"19\" >";
-                mystr += "	<b>" + dt_subject.Rows[i_subject]["SubjectName"].ToString() + "</b>";
+                mystr += "	<b>" + HttpUtility.HtmlEncode(dt_subject.Rows[i_subject]["SubjectName"].ToString()) + "</b>";
                 mystr += "	</td>";
 
                 mystr += "    <td>科任</td>";
                 for (int i_class = 0; i_class < iclass_count; i_class++)
                 {
-                    mystr += "<td>" + bll1.ExameSubjectTeacherName(exame_id, Convert.ToInt32(dt_subject.Rows[i_subject]["Subject_id"].ToString()), dt_class.Rows[i_class]["ClassNUM"].ToString()) + "</td>	";
+                    mystr += "<td>" + HttpUtility.HtmlEncode(bll1.ExameSubjectTeacherName(exame_id, Convert.ToInt32(dt_subject.Rows[i_subject]["Subject_id"].ToString()), dt_class.Rows[i_class]["ClassNUM"].ToString())) + "</td>	";
                 }
 
                 mystr += "    <td>　</td>";
@@ -1806,8 +1807,7 @@ namespace VELDATIX.Manage
             Session["State"] = 85;
             Session["RunName"] = "生成文件...";
             }
-            WriteFile_Thread(getExameName(exame_id), mystr, exame_id);
-            Session["State"] = 100;
+            if (WriteFile_Thread(HttpUtility.HtmlEncode(getExameName(exame_id)), mystr, exame_id)) { Session["State"] = 100; }
         }
 
   //----------------------------------------
@@ -1845,6 +1845,9 @@ namespace VELDATIX.Manage
                 Microsoft.Office.Interop.Excel._Workbook wBook = app.Workbooks.Add(true);
                 Microsoft.Office.Interop.Excel._Worksheet wSheet = (Microsoft.Office.Interop.Excel.Worksheet)wBook.ActiveSheet;
                 Microsoft.Office.Interop.Excel.Range range;
+                string result_excelURL = @"HTMLPage\成绩统计导出" + exame_id + ".xls";
+            try
+            {
 
                 Microsoft.Office.Interop.Excel.Range rectang = wSheet.get_Range("A1", "Z800");
                 rectang.HorizontalAlignment = Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignLeft;
@@ -2751,7 +2754,6 @@ namespace VELDATIX.Manage
                 }
 
 
-                string result_excelURL = @"HTMLPage\成绩统计导出" + exame_id + ".xls";
                 string result_excelPath = Session["Mydir"].ToString() + result_excelURL;
                 if (File.Exists(result_excelPath))
                 {
@@ -2759,7 +2761,15 @@ namespace VELDATIX.Manage
                 }
 
                 wBook.SaveAs(result_excelPath, Microsoft.Office.Interop.Excel.XlFileFormat.xlWorkbookNormal, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlExclusive, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
-                wBook.Close(Missing.Value, Missing.Value, Missing.Value);
+            }
+            catch (Exception ex)
+            {
+                Session["RunName"] = ex.Message;
+                return;
+            }
+            finally
+            {
+                wBook.Close(false, Missing.Value, Missing.Value);
                 app.Quit();
                 try
                 {
@@ -2775,6 +2785,7 @@ namespace VELDATIX.Manage
                 app = null;
                 wSheet = null;
                 GC.Collect();
+            }
 
                 bll.Edit_Exame_ResultExcelURL(exame_id, "../" + result_excelURL);
                 Session["State"] = 100;
