@@ -618,10 +618,10 @@ namespace VELDATIX.Manage
         public bool WriteFile(string ArticleTitle, string ArticleContent, string ArticleID)
         {
             //文件夹的物理地址
-            string filepath = HttpContext.Current.Server.MapPath("HTMLPage/");
+            string filepath = HttpContext.Current.Server.MapPath("../HTMLPage/");
             Encoding encod = System.Text.Encoding.GetEncoding("gb2312");
             //模板文件路径
-            string modelFilePath = HttpContext.Current.Server.MapPath("ShowModelHTML.htm");
+            string modelFilePath = HttpContext.Current.Server.MapPath("../FileModel/ShowModelHTML.htm");
             StreamReader str = null;
             StreamWriter srw = null;
             string fileContent = "";
@@ -629,13 +629,13 @@ namespace VELDATIX.Manage
             {
                 str = new System.IO.StreamReader(modelFilePath, encod);
                 fileContent = str.ReadToEnd();
+                str.Close();
 
             }
             catch (Exception ex)
             {
                 HttpContext.Current.Response.Write(ex.Message);
                 HttpContext.Current.Response.End();
-                str.Close();
             }
             string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss_") + ArticleID + ".html";
             fileContent = fileContent.Replace("PageTitle", ArticleTitle);
@@ -643,7 +643,7 @@ namespace VELDATIX.Manage
             fileContent = fileContent.Replace("ArticleContent", ArticleContent);
             try
             {
-                srw = new StreamWriter(HttpContext.Current.Server.MapPath(newFileName), false, encod);
+                srw = new StreamWriter(filepath + newFileName, false, encod);
                 srw.Write(fileContent);
                 srw.Flush();
             }
@@ -654,7 +654,7 @@ namespace VELDATIX.Manage
             }
             finally
             {
-                srw.Close();
+                if (srw != null) { srw.Close(); }
             }
             return true;
         }
