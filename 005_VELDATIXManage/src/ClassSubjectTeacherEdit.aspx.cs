@@ -60,6 +60,7 @@ namespace VELDATIX.Manage
                         strHtml += "<a href='ClassSubjectTeacherEditSet.aspx?ClassNUM=" + ClassNUM + "&sb_ID=" + sb_id + "&T_ID=" + trTeacher["id"].ToString() + "'><font "+htmlColor+">" +
                             trTeacher["TeacherName"].ToString() + "</font></a>　";
                     }
+                    trTeacher.Close();
                         strHtml += "&nbsp;";
                         strHtml += "</td></tr>";
                 }

@@ -46,6 +46,7 @@ namespace VELDATIX.Manage
                     TeacherUID.SelectedValue = sqlReader["TeacherUID"].ToString();
 
                 }
+                sqlReader.Close();
             }
         }
 

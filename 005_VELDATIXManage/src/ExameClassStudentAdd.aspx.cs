@@ -82,6 +82,7 @@ namespace VELDATIX.Manage
 					bll.ExameFensuStudentDelbyStudentNUM(exam_id, dr["StudentNUM"].ToString());
 					bll.ExameStudentDelByEIDSTNUM(exam_id, dr["StudentNUM"].ToString());
 				}
+				dr.Close();
 				bll.ExameCountDelbyexam_id(exam_id, CLASSNUM);
 				bll.ExameClassDelbyexam_id(exam_id, CLASSNUM);
 				Response.Write("<script>alert('删除成功')</script>");

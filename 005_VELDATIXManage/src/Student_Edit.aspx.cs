@@ -45,6 +45,7 @@ namespace VELDATIX.Manage
                    StudentName.Value = sqlReader["StudentName"].ToString();
 
                 }
+                sqlReader.Close();
             }
         }
 

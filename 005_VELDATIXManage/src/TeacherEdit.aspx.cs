@@ -150,6 +150,7 @@ namespace VELDATIX.Manage
                 SubjectID.DataValueField = "ID";
                 SubjectID.DataBind();
             }
+            dr.Close();
         }
     }
 }

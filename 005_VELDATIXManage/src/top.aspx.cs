@@ -42,6 +42,7 @@ namespace VELDATIX.Manage
                 NewVerURL = V_Dr["NewVerURL"].ToString();
                 Show = V_Dr["Show"].ToString();
             }
+            V_Dr.Close();
             if (Version_Name != New_Version_Name)
             {
                 info = "发现新版本：<a target='_blank' href=" + NewVerURL + " >" + New_Version_Name + "</a>";
