@@ -105,8 +105,8 @@ namespace VELDATIX.Manage
                         
                     }//得到班级n科的分数数据
                     //输出
-                    Response.Write("<资料 ClassName='" + bll3table.Rows[i]["ClassName"].ToString() + "' Fensu_Count01='" + fensuCount01 +
-                       "' Teacher_Name='" + Teacher_Name + "'/>");
+                    Response.Write("<资料 ClassName='" + System.Security.SecurityElement.Escape(bll3table.Rows[i]["ClassName"].ToString()) + "' Fensu_Count01='" + fensuCount01 +
+                       "' Teacher_Name='" + System.Security.SecurityElement.Escape(Teacher_Name) + "'/>");
                 }//完成每一个班级数据
                //输出全级部分>>>
                for (Int32 j = 0; j < exames.Length; j++)

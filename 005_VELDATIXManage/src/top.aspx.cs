@@ -26,6 +26,7 @@ namespace VELDATIX.Manage
 
         VersionBLL bll = new VersionBLL();
         public string info = "";
+        string SERVER_NAME = "";
         protected void Page_Load(object sender, EventArgs e)
         {
             CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
@@ -61,6 +62,7 @@ namespace VELDATIX.Manage
             {
                 xmldoc.Load(reader);
             }
+            SERVER_NAME = Request.ServerVariables["SERVER_NAME"];
             Thread thread = new Thread(new ThreadStart(CheckURL));
             thread.Start();
         }
@@ -72,7 +74,7 @@ namespace VELDATIX.Manage
             try
             {
                 XmlDocument xmldoc = new XmlDocument();
-                string path = System.Configuration.ConfigurationManager.AppSettings["VersionURL"] + "?SERVER_NAME=" + Request.ServerVariables["SERVER_NAME"] + "&time=" + DateTime.Now.ToString();
+                string path = System.Configuration.ConfigurationManager.AppSettings["VersionURL"] + "?SERVER_NAME=" + SERVER_NAME + "&time=" + DateTime.Now.ToString();
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Ignore;
                 using (XmlReader reader = XmlReader.Create(path, settings))
