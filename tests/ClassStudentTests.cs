@@ -154,12 +154,14 @@ namespace Tests
             string u = Digits();
             var classes = new BLL.StudentClassBLL();
             string c = "6" + u;
-            classes.ClassAdd(c, "班" + c, "");
+            classes.ClassAdd(c, "<b>班</b>" + c, "");
             int s1 = AddSubject("生物" + u), s2 = AddSubject("地理" + u);
             int t = AddTeacher("t" + u, 2, s1);
             var site = Admin();
             site.Get("Manage/ClassSubjectTeacher.aspx");
             Assert.Contains("ClassSubjectTeacherEdit.aspx?ClassNUM=" + c + "&sb_ID=" + s1, site.Html);
+            Assert.Contains("<td>&lt;b&gt;班&lt;/b&gt;" + c + "(", site.Html);
+            Assert.Contains("ClassNUM=a&#39;b&sb_ID=", site.Get("Manage/ClassSubjectTeacherEdit.aspx?ClassNUM=a'b&sb_ID=" + s1));
             site.Get("Manage/ClassSubjectTeacherEdit.aspx?ClassNUM=" + c + "&sb_ID=" + s1);
             Assert.Contains("ClassSubjectTeacherEditSet.aspx?ClassNUM=" + c + "&sb_ID=" + s1 + "&T_ID=" + t, site.Html);
 
@@ -270,6 +272,7 @@ namespace Tests
             site.Get("Manage/Class_Student.aspx?ClassNUM=" + c1);
             int id = StudentId(c1 + "2");
             Assert.Contains("Student_Edit.aspx?id=" + id + "&amp;ClassNUM=" + c1, site.Html);
+            Assert.Contains("<span id=\"Label1\">a&#39;b</span>", site.Get("Manage/Class_Student.aspx?ClassNUM=a'b"));
             site.Get("Manage/Student_Edit.aspx?id=" + id + "&ClassNUM=" + c1);
             Assert.Contains("信息修改成功", site.PostBack(Fields("StudentName", "新名" + u, "ClassNUM", c2, "Btn_Edit", "保存")));
             Assert.Equal("新名" + u, classes.StudentGetName(c1 + "2"));

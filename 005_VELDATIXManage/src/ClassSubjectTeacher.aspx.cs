@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using BLL;
@@ -58,18 +59,18 @@ namespace VELDATIX.Manage
 			strHtml += "<th >班级(班主任)\\<a href=SubjectInfo.aspx>学科</a></th>";
 			foreach (DataRow dritem in dt.Rows)
 			{
-				strHtml += "<th >" + dritem["SubjectName"].ToString() + "<a title='修改学科信息..'href='SubjectEdit.aspx?PID=" + dritem["ID"].ToString() + "'><img src='../Images/Edit.gif'/></a> <a title='删除该学科..'href='ClassSubjectTeacher.aspx?DelID=" + dritem["ID"].ToString() + "'><img src='../Images/Delete.gif'/></a></th>";
+				strHtml += "<th >" + HttpUtility.HtmlEncode(dritem["SubjectName"].ToString()) + "<a title='修改学科信息..'href='SubjectEdit.aspx?PID=" + dritem["ID"].ToString() + "'><img src='../Images/Edit.gif'/></a> <a title='删除该学科..'href='ClassSubjectTeacher.aspx?DelID=" + dritem["ID"].ToString() + "'><img src='../Images/Delete.gif'/></a></th>";
 			}
 			strHtml += "        </tr>";
 			strHtml += "     </thead>";
 			while (dr.Read())
 			{
 				strHtml += "<tr>";
-				strHtml += "<td>" + dr["ClassName"].ToString() + "(" + bll3.TeacherGetName(dr["TeacherUID"].ToString()) + ")</td>";
+				strHtml += "<td>" + HttpUtility.HtmlEncode(dr["ClassName"].ToString()) + "(" + HttpUtility.HtmlEncode(bll3.TeacherGetName(dr["TeacherUID"].ToString())) + ")</td>";
 				foreach (DataRow dritem in dt.Rows)
 				{
 					strHtml += "<td >";
-					strHtml += "<a href='ClassSubjectTeacherEdit.aspx?ClassNUM=" + dr["ClassNUM"].ToString() + "&sb_ID=" + Convert.ToInt32(dritem["ID"].ToString()) + "'>" + bll3.TeacherGetName(bll2.SubjectGetTeacher(dr["ClassNUM"].ToString(), Convert.ToInt32(dritem["ID"].ToString()))) + "</a></td>";
+					strHtml += "<a href='ClassSubjectTeacherEdit.aspx?ClassNUM=" + dr["ClassNUM"].ToString() + "&sb_ID=" + Convert.ToInt32(dritem["ID"].ToString()) + "'>" + HttpUtility.HtmlEncode(bll3.TeacherGetName(bll2.SubjectGetTeacher(dr["ClassNUM"].ToString(), Convert.ToInt32(dritem["ID"].ToString())))) + "</a></td>";
 				}
 				strHtml += "</tr>";
 			}

@@ -43,8 +43,8 @@ namespace VELDATIX.Manage
             {
                 int sb_id = Convert.ToInt32(GetMes.GetRequestQuery(Request,"sb_ID"));
                 string ClassNUM =GetMes.GetRequestQuery(Request,"ClassNUM");
-                Label1.Text = classbll.ClassGetName(ClassNUM);
-                Label2.Text = sbbll.SubjectGetName(sb_id);
+                Label1.Text = HttpUtility.HtmlEncode(classbll.ClassGetName(ClassNUM));
+                Label2.Text = HttpUtility.HtmlEncode(sbbll.SubjectGetName(sb_id));
                 //构造各学科设置教师项
                 SqlDataReader txtTeacher = sbbll.SubjectGetByID();
                 while (txtTeacher.Read())
@@ -54,18 +54,18 @@ namespace VELDATIX.Manage
                     string htmlColor= " color='#008000'";
                     if (sb_id == sBs) { htmlColor = " color='#FF0000'"; } 
                     strHtml += "<tr>";
-                    strHtml += "<td><font "+htmlColor+">" + txtTeacher["SubjectName"].ToString() + "学科的教师：</font></td><td >";
+                    strHtml += "<td><font "+htmlColor+">" + HttpUtility.HtmlEncode(txtTeacher["SubjectName"].ToString()) + "学科的教师：</font></td><td >";
                     while (trTeacher.Read())
                     {
-                        strHtml += "<a href='ClassSubjectTeacherEditSet.aspx?ClassNUM=" + ClassNUM + "&sb_ID=" + sb_id + "&T_ID=" + trTeacher["id"].ToString() + "'><font "+htmlColor+">" +
-                            trTeacher["TeacherName"].ToString() + "</font></a>　";
+                        strHtml += "<a href='ClassSubjectTeacherEditSet.aspx?ClassNUM=" + HttpUtility.HtmlEncode(ClassNUM) + "&sb_ID=" + sb_id + "&T_ID=" + trTeacher["id"].ToString() + "'><font "+htmlColor+">" +
+                            HttpUtility.HtmlEncode(trTeacher["TeacherName"].ToString()) + "</font></a>　";
                     }
                     trTeacher.Close();
                         strHtml += "&nbsp;";
                         strHtml += "</td></tr>";
                 }
                 strHtml += "<tr>";
-                strHtml += "<td>其它</td><td ><a href=ClassSubjectTeacherEditSet.aspx?ClassNUM=" + ClassNUM + "&sb_ID=" + sb_id + "&T_ID=0>不设置任何教师</a></td></tr>";
+                strHtml += "<td>其它</td><td ><a href='ClassSubjectTeacherEditSet.aspx?ClassNUM=" + HttpUtility.HtmlEncode(ClassNUM) + "&sb_ID=" + sb_id + "&T_ID=0'>不设置任何教师</a></td></tr>";
                 txtTeacher.Close(); 
             }
         

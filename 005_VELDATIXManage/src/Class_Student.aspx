@@ -6,7 +6,7 @@
 <form id="form1" runat="server">
 <script type="text/javascript" src="SelectID.js"></script>
 班级编号：<asp:Label ID="Label1" runat="server" />
-<a href='Student_Edit.aspx?ClassNUM=<%= ClassNUM %>'>添加学生</a> <a href="ClassList.aspx">返回</a>
+<a href='Student_Edit.aspx?ClassNUM=<%= HttpUtility.HtmlEncode(ClassNUM) %>'>添加学生</a> <a href="ClassList.aspx">返回</a>
 <table border="1">
 <tr><th>选择</th><th>学号</th><th>姓名</th><th>班级</th><th>属性</th><th>操作</th></tr>
 <asp:Repeater ID="Repeater1" runat="server" OnItemCommand="Repeater1_ItemCommand">

@@ -41,7 +41,7 @@ namespace VELDATIX.Manage
         public void PageDataBind()
         {
             ClassNUM = Request.QueryString["ClassNUM"];
-            Label1.Text = ClassNUM;
+            Label1.Text = HttpUtility.HtmlEncode(ClassNUM);
             //指定出记录总数
             AspNetPager1.RecordCount = bll.GetStudentCount(ClassNUM);
             //页面数据绑定
@@ -95,7 +95,7 @@ namespace VELDATIX.Manage
         #region 获取班级名称
         public string getClassName(string ClassNUM)
         {
-            return bll.ClassGetName(ClassNUM);
+            return HttpUtility.HtmlEncode(bll.ClassGetName(ClassNUM));
         }
         #endregion
 

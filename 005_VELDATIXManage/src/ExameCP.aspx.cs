@@ -41,7 +41,7 @@ namespace VELDATIX.Manage
                     htmstr += "<param name=\"movie\" value=\"cp1.swf\" />";
                     htmstr +="<param name=\"wmode\" value=\"transparent\" />";
                     htmstr += "<param name=\"quality\" value=\"high\" />";
-                    htmstr += "<param name=\"flashvars\" value='exam_id=" + exame_id + "&Subject_id=" + (int)dr["Subject_id"] + "&action=" + action + "&subjectName=" + dr["SubjectName"].ToString() + "&Exams=" + exameNames + "&' />";
+                    htmstr += "<param name=\"flashvars\" value='exam_id=" + exame_id + "&Subject_id=" + (int)dr["Subject_id"] + "&action=" + HttpUtility.HtmlEncode(action) + "&subjectName=" + HttpUtility.HtmlEncode(dr["SubjectName"].ToString()) + "&Exams=" + HttpUtility.HtmlEncode(exameNames) + "&' />";
                     htmstr += "<param name=\"allowFullScreen\" value=\"true\" /> ";
                     htmstr += "</embed></object>";
                     htmstr += "<br>";
@@ -52,7 +52,7 @@ namespace VELDATIX.Manage
                 htmstr += "<param name=\"movie\" value=\"cp1.swf\" />";
                 htmstr +="<param name=\"wmode\" value=\"transparent\" />";
                 htmstr += "<param name=\"quality\" value=\"high\" />";
-                htmstr += "<param name=\"flashvars\" value='exam_id=" + exame_id + "&Subject_id=0&action=" + action + "&subjectName=各科&Exams=" + exameNames + "&' />";
+                htmstr += "<param name=\"flashvars\" value='exam_id=" + exame_id + "&Subject_id=0&action=" + HttpUtility.HtmlEncode(action) + "&subjectName=各科&Exams=" + HttpUtility.HtmlEncode(exameNames) + "&' />";
                 htmstr += "<param name=\"allowFullScreen\" value=\"true\" /> ";
                 htmstr += "</embed></object>";
                 htmstr += "<br>";

@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -128,7 +129,7 @@ namespace VELDATIX.Manage
 				SubDr.Close();
 				int count = bll.GetExameStudentCount(exam_idd, ClassNUM1.Value);
 				bll.SetExameStudentCount(exam_idd, ClassNUM1.Value, count);
-				Response.Write("<script>alert('添" + ClassNUM1.Value + "加" + exam_id1.Value + "成" + name + "功')</script>");
+				Response.Write("<script>alert('添" + HttpUtility.JavaScriptStringEncode(ClassNUM1.Value) + "加" + exam_id1.Value + "成" + HttpUtility.JavaScriptStringEncode(name) + "功')</script>");
 			}
 			LoadData();
 		}
@@ -150,12 +151,12 @@ namespace VELDATIX.Manage
 			if (ClassNUM == CNUM)
 			{
 				str = "<font color=#FF0000><b>";
-				str = str + ClassName;
+				str = str + HttpUtility.HtmlEncode(ClassName);
 				str = str + "</b></font>";
 			}
 			else
 			{
-				str = ClassName;
+				str = HttpUtility.HtmlEncode(ClassName);
 			}
 			return str;
 		}
@@ -167,7 +168,7 @@ namespace VELDATIX.Manage
 		/// <returns></returns>
 		public string GetClassNameByEIDClassNUM(int exam_id, string ClassNUM)
 		{
-			return bll.GetClassNameByEIDClassNUM(exam_id, ClassNUM);
+			return HttpUtility.HtmlEncode(bll.GetClassNameByEIDClassNUM(exam_id, ClassNUM));
 		}
 		/// <summary>
 		/// 得到学生属性

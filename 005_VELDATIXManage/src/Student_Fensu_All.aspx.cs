@@ -48,7 +48,7 @@ namespace VELDATIX.Manage
             htmstr += "<param name=\"movie\" value=\"Flash_Student_All50.swf\" />";
             htmstr += "<param name=\"wmode\" value=\"transparent\" />";
             htmstr += "<param name=\"quality\" value=\"high\" />";
-            htmstr += "<param name=\"flashvars\" value='un=n&extent=1&StudentNUM=" + StudentNUM + "&Pagesize=" + AspNetPager1.PageSize + "&Action=Class_PM&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
+            htmstr += "<param name=\"flashvars\" value='un=n&extent=1&StudentNUM=" + HttpUtility.HtmlEncode(StudentNUM) + "&Pagesize=" + AspNetPager1.PageSize + "&Action=Class_PM&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
             htmstr += "<param name=\"allowFullScreen\" value=\"true\" /> ";
             htmstr += "</embed></object>";
             htmstr += "<br>";
@@ -58,7 +58,7 @@ namespace VELDATIX.Manage
             htmstr += "<param name=\"movie\" value=\"Flash_Student_All50.swf\" />";
             htmstr += "<param name=\"wmode\" value=\"transparent\" />";
             htmstr += "<param name=\"quality\" value=\"high\" />";
-            htmstr += "<param name=\"flashvars\" value='un=n&extent=1&StudentNUM=" + StudentNUM + "&Pagesize=" + AspNetPager1.PageSize + "&Action=Grade_PM&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
+            htmstr += "<param name=\"flashvars\" value='un=n&extent=1&StudentNUM=" + HttpUtility.HtmlEncode(StudentNUM) + "&Pagesize=" + AspNetPager1.PageSize + "&Action=Grade_PM&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
             htmstr += "<param name=\"allowFullScreen\" value=\"true\" /> ";
             htmstr += "</embed></object>";
             htmstr += "<br>";
@@ -69,7 +69,7 @@ namespace VELDATIX.Manage
             htmstr += "<param name=\"movie\" value=\"Flash_Student_All50.swf\" />";
             htmstr += "<param name=\"wmode\" value=\"transparent\" />";
             htmstr += "<param name=\"quality\" value=\"high\" />";
-            htmstr += "<param name=\"flashvars\" value='extent=1&StudentNUM=" + StudentNUM + "&Pagesize=" + AspNetPager1.PageSize + "&Action=SumTotal&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
+            htmstr += "<param name=\"flashvars\" value='extent=1&StudentNUM=" + HttpUtility.HtmlEncode(StudentNUM) + "&Pagesize=" + AspNetPager1.PageSize + "&Action=SumTotal&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
             htmstr += "<param name=\"allowFullScreen\" value=\"true\" /> ";
             htmstr += "</embed></object>";
             htmstr += "<br>";
@@ -79,7 +79,7 @@ namespace VELDATIX.Manage
             htmstr += "<param name=\"movie\" value=\"Flash_Student_All50.swf\" />";
             htmstr += "<param name=\"wmode\" value=\"transparent\" />";
             htmstr += "<param name=\"quality\" value=\"high\" />";
-            htmstr += "<param name=\"flashvars\" value='extent=1&StudentNUM=" + StudentNUM + "&Pagesize=" + AspNetPager1.PageSize + "&Action=fensu_average&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
+            htmstr += "<param name=\"flashvars\" value='extent=1&StudentNUM=" + HttpUtility.HtmlEncode(StudentNUM) + "&Pagesize=" + AspNetPager1.PageSize + "&Action=fensu_average&Pageindex=" + AspNetPager1.CurrentPageIndex + "&' />";
             htmstr += "<param name=\"allowFullScreen\" value=\"true\" /> ";
             htmstr += "</embed></object>";
             htmstr += "<br>";
@@ -96,7 +96,7 @@ namespace VELDATIX.Manage
         public string ClassNUMtoName(string ClassNUM)
         {
             StudentClassBLL bll = new StudentClassBLL();
-            return bll.ClassGetName(ClassNUM);
+            return HttpUtility.HtmlEncode(bll.ClassGetName(ClassNUM));
         }
         public string exam_idtoSubject(int exam_id)
         {
@@ -105,7 +105,7 @@ namespace VELDATIX.Manage
                 DataTable dt =bll.ExameSubjectDTByEID(exam_id);
                 foreach (DataRow dr in dt.Rows)
                 {
-                    Subjecttitle = Subjecttitle + "<td >" + dr["SubjectName"].ToString() + "</td >";
+                    Subjecttitle = Subjecttitle + "<td >" + HttpUtility.HtmlEncode(dr["SubjectName"].ToString()) + "</td >";
                 }
                 Subjecttitle += "</tr><tr>";
                 foreach (DataRow dr in dt.Rows)

@@ -10,7 +10,7 @@
 <ItemTemplate>
 <tr>
 <td><%# Eval("ID") %></td>
-<td><%# Eval("SubjectName") %></td>
+<td><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("SubjectName"))) %></td>
 <td><a href='SubjectEdit.aspx?PID=<%# Eval("ID") %>'>编辑</a>
 <asp:LinkButton ID="LbDel" runat="server" CommandName="Del" CommandArgument='<%# Eval("ID") %>'>删除</asp:LinkButton></td>
 </tr>
