@@ -18,6 +18,7 @@ namespace VELDATIX.Manage
         public string htmstr = "";
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             if (!string.IsNullOrEmpty(GetMes.GetRequestQuery(Request, "exame_id")))
             {
                 string exame_id = GetMes.GetRequestQuery(Request, "exame_id").Trim();

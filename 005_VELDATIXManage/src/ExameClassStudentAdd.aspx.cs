@@ -29,6 +29,11 @@ namespace VELDATIX.Manage
 		/// <param name="e"></param>
 		protected void Page_Load(object sender, EventArgs e)
 		{
+			CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
+			if (EncryptString.DeMyEnncrypt(GetMes.GetCookies("T_PowerMes"), 6).IndexOf("b_e") < 0)
+			{
+				MessageBox.ShowEnd(this.Page, "你没有权限...", "Body.aspx");
+			}
 			if (!IsPostBack)
 			{
 				LoadData();

@@ -21,6 +21,7 @@ namespace VELDATIX.Manage
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             if (!IsPostBack)
             {
                 LoadData();

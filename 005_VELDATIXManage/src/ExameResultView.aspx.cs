@@ -20,6 +20,7 @@ namespace VELDATIX.Manage
         public int htm_exame_id = 0;
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             if (!IsPostBack)
             {
                 LoadData();

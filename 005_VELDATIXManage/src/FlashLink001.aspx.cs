@@ -20,6 +20,7 @@ namespace VELDATIX.Manage
         Exame_GetCPData_BLL bll2 = new Exame_GetCPData_BLL();
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             String fensuCount01="";
             string exame_id = GetMes.GetRequestQuery(Request, "exam_id").Trim();
                 int Subject_id = Convert.ToInt32(GetMes.GetRequestQuery(Request, "Subject_id").Trim());

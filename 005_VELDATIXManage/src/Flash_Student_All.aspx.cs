@@ -17,6 +17,7 @@ namespace VELDATIX.Manage
         Student_Fensu_BLL bll2 = new Student_Fensu_BLL();
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             string StudentNUM = GetMes.GetRequestQuery(Request, "StudentNUM").Trim();
             int Pagesize = Convert.ToInt32(GetMes.GetRequestQuery(Request, "Pagesize").Trim());
             int Pageindex = Convert.ToInt32(GetMes.GetRequestQuery(Request, "Pageindex").Trim());

@@ -24,6 +24,7 @@ namespace VELDATIX.Manage
         public string htmstr = "";
         protected void Page_Load(object sender, EventArgs e)
         {
+            Common.CheckMes.CheckState("User_ID", "../UserLogin.aspx", "用户登录信息丢失，请重新登录...");
             if (!IsPostBack)
             {
                 if (Request.QueryString["StudentNUM"] == "")
