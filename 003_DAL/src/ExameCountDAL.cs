@@ -110,7 +110,7 @@ namespace DAL
                 for (int iii = 0; iii < SubjectDataTable.Rows.Count; iii++)
                 {
                     //循环科目
-                    UpdateExameCount(exam_id, ClassDataTable.Rows[i]["ClassNUM"].ToString(), Convert.ToInt32(SubjectDataTable.Rows[iii]["Subject_id"].ToString()), StudentCount[i], fensu_sum[iii], Convert.ToDouble((fensu_sum[iii] / StudentCount[i]).ToString("0.00")), fensu_30n[iii], fensu_60uz[iii], fensu_80uz[iii], fensu_no50[iii], fensu_50_60[iii], fensu_60_70[iii], fensu_70_80[iii], fensu_80_90[iii], fensu_90_100[iii]);
+                    UpdateExameCount(exam_id, ClassDataTable.Rows[i]["ClassNUM"].ToString(), Convert.ToInt32(SubjectDataTable.Rows[iii]["Subject_id"].ToString()), StudentCount[i], fensu_sum[iii], (StudentCount[i] > 0 ? Convert.ToDouble((fensu_sum[iii] / StudentCount[i]).ToString("0.00")) : 0), fensu_30n[iii], fensu_60uz[iii], fensu_80uz[iii], fensu_no50[iii], fensu_50_60[iii], fensu_60_70[iii], fensu_70_80[iii], fensu_80_90[iii], fensu_90_100[iii]);
                     // Zeroed so the next class starts from empty counters.
                     fensu_sum[iii] = 0;
                     fensu_30n[iii] = 0;

@@ -195,7 +195,7 @@ namespace VELDATIX.Manage
                 Session["RunName"] = "统计各科分数段...";    
                 for (int i_subject = 0; i_subject < dt_subject.Rows.Count; i_subject++)
                 {
-                    bll1.UpdateExameCount(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(dt_subject.Rows[i_subject]["Subject_id"].ToString()), student_sum_all[i_class], sum_all[i_subject], Convert.ToDouble((sum_all[i_subject] / student_sum_all[i_class]).ToString("0.00")), fensu_30n[i_subject], fensu_60uz[i_subject], fensu_80uz[i_subject], fensu_no50[i_subject], fensu_50_60[i_subject], fensu_60_70[i_subject], fensu_70_80[i_subject], fensu_80_90[i_subject], fensu_90_100[i_subject]);
+                    bll1.UpdateExameCount(exame_id, dt_class.Rows[i_class]["ClassNUM"].ToString(), Convert.ToInt32(dt_subject.Rows[i_subject]["Subject_id"].ToString()), student_sum_all[i_class], sum_all[i_subject], (student_sum_all[i_class] > 0 ? Convert.ToDouble((sum_all[i_subject] / student_sum_all[i_class]).ToString("0.00")) : 0), fensu_30n[i_subject], fensu_60uz[i_subject], fensu_80uz[i_subject], fensu_no50[i_subject], fensu_50_60[i_subject], fensu_60_70[i_subject], fensu_70_80[i_subject], fensu_80_90[i_subject], fensu_90_100[i_subject]);
                     sum_all[i_subject] = 0; fensu_30n[i_subject] = 0; fensu_60uz[i_subject] = 0; fensu_80uz[i_subject] = 0; fensu_no50[i_subject] = 0; fensu_50_60[i_subject] = 0; fensu_60_70[i_subject] = 0; fensu_70_80[i_subject] = 0; fensu_80_90[i_subject] = 0; fensu_90_100[i_subject] = 0;
 
                 }
