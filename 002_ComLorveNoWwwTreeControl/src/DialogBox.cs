@@ -290,24 +290,6 @@ namespace Com.LorveNo.Www.TreeControl
             set { sDialogBoxBackImgUrl = value; }
         }
         /// <summary>
-        /// 转义消息文本
-        /// </summary>
-        /// <param name="sMsgText">消息文本</param>
-        /// <returns>消息文字</returns>
-        private string MsgBuild(string sMsgText)
-        {
-            if (string.IsNullOrEmpty(sMsgText))
-            {
-                return "";
-            }
-            sMsgText = sMsgText.Replace("\\", "\\\\");
-            sMsgText = sMsgText.Replace("\"", "\\\"");
-            sMsgText = sMsgText.Replace("\r", "");
-            sMsgText = sMsgText.Replace("\n", "");
-            sMsgText = sMsgText.Replace("\'", "\\\'");
-            return sMsgText;
-        }
-        /// <summary>
         /// 向内置对象Items加入TreeControlsDialogBox对象
         /// </summary>
         /// <param name="e">事件参数</param>
