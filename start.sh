@@ -21,14 +21,13 @@ trap stop EXIT
 
 # SQL Server stand-in (creates the data file from the script on first start)
 mkdir -p "$(dirname "$DATA")"
-dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$DB_PORT" "$DATA" 003_DAL/sql/VELDATIX.sql &
+dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll "$DB_PORT" "$DATA" DAL/sql/VELDATIX.sql &
 pids+=($!)
 
-# Site layout: root pages, Manage/ pages, bin/
-rm -rf "$SITE"; mkdir -p "$SITE/Manage" "$SITE/bin" "$SITE/filetemp" "$SITE/HTMLPage"
-(cd 005_VELDATIXManage/src/VELDATIX && find . -type f ! -name '*.cs' -exec cp --parents {} "$SITE" \;)
-find 005_VELDATIXManage/src -maxdepth 1 -type f ! -name '*.cs' -exec cp {} "$SITE/Manage" \;
-cp 005_VELDATIXManage/bin/Debug/net48/*.dll "$SITE/bin"
+# Site layout: the pages as they lie in VELDATIX/src (root pages, Manage/), bin/
+rm -rf "$SITE"; mkdir -p "$SITE/bin" "$SITE/filetemp" "$SITE/HTMLPage"
+(cd VELDATIX/src && find . -type f ! -name '*.cs' -exec cp --parents {} "$SITE" \;)
+cp VELDATIX/bin/Debug/net48/*.dll "$SITE/bin"
 sed -i "s/127.0.0.1,14333/127.0.0.1,$DB_PORT/; s#127.0.0.1:8080/#127.0.0.1:$PORT/#" "$SITE/Web.config"
 chmod -R a+rwX "$SITE"
 

@@ -10,7 +10,7 @@ namespace Tests
 {
     /// <summary>
     /// The database through the BLL, as the pages call it, against the database built from
-    /// 003_DAL/sql/VELDATIX.sql (the SQL Server stand-in when run by the test command).
+    /// DAL/sql/VELDATIX.sql (the SQL Server stand-in when run by the test command).
     /// Test data carries a fresh suffix, so the tests run in any order on one database.
     /// </summary>
     public class DatabaseTests
