@@ -52,15 +52,15 @@ namespace DAL
             objReader = SQLHelper.GetReader(strSql.ToString(), parameters);
             // Zero is returned when no identity row comes back, so callers cannot tell a failed
             // insert from a missing id by this value alone.
-            int Name = 0;
+            int exam_id = 0;
             if (objReader.Read())
             {
                 // The identity comes back as a numeric value, so it is turned to text and then to
                 // int; an id above Int32.MaxValue would make Convert.ToInt32 throw.
-                Name = Convert.ToInt32(objReader[0].ToString());
+                exam_id = Convert.ToInt32(objReader[0].ToString());
             }
             objReader.Close();
-            return Name;
+            return exam_id;
         }
 
 

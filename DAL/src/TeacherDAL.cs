@@ -57,14 +57,14 @@ namespace DAL
 					new SqlParameter("@UID", SqlDbType.VarChar,50)};
             parameters[0].Value = UID;
             SqlDataReader oReader = SQLHelper.GetReader(strSql, parameters);
-            int strUID = 0;
+            int id = 0;
             if (oReader.Read())
             {
-                strUID = (int)oReader["id"];
+                id = (int)oReader["id"];
             }
             oReader.Close();
 
-            return strUID;
+            return id;
         }
 
         public int UpdateUserLoginCount(string UID, string LastLoginIP)
@@ -152,14 +152,14 @@ namespace DAL
 					new SqlParameter("@ID", SqlDbType.VarChar,50)};
             parameters[0].Value = ID;
             SqlDataReader oReader = SQLHelper.GetReader(strSql, parameters);
-            string TeacherName = "无";
+            string UID = "无";
             if (oReader.Read())
             {
-                TeacherName = oReader["UID"].ToString();
+                UID = oReader["UID"].ToString();
             }
             oReader.Close();
 
-            return TeacherName;
+            return UID;
         }
 
         public int TeacherEditByID(Teacher user)
