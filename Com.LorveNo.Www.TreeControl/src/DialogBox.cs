@@ -302,8 +302,8 @@ namespace Com.LorveNo.Www.TreeControl
                 {
                     throw new Exception("使用DiaogBox控件请先加入一个BackGround控件");
                 }
-                DialogBox tTreeControlsBackGround = GetCurrent(this.Page);
-                if (tTreeControlsBackGround != null)
+                DialogBox pDialogBox = GetCurrent(this.Page);
+                if (pDialogBox != null)
                 {
                     throw new Exception("每个页面只能存在一个DialogBox控件");
                 }
