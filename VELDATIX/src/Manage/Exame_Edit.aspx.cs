@@ -76,11 +76,11 @@ namespace VELDATIX.Manage
             {
                 string[] s = e.CommandArgument.ToString().Split(',');
                 int id = Convert.ToInt32(s[0]);
-                int exname = Convert.ToInt32(s[1]);
-                string studentnum = s[2];
+                int exam_id = Convert.ToInt32(s[1]);
+                string ClassNUM = s[2];
                 bll.ExameStudentDelByID(id);//删除考生
-                int mes = bll.GetExameStudentCount(exname, studentnum);
-                bll.SetExameStudentCount(exname, studentnum, mes);
+                int mes = bll.GetExameStudentCount(exam_id, ClassNUM);
+                bll.SetExameStudentCount(exam_id, ClassNUM, mes);
                 Response.Write("<script>alert('" + mes + "删除成功')</script>");
             }
             LoadData();
