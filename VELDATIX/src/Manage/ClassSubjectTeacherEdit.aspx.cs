@@ -46,15 +46,15 @@ namespace VELDATIX.Manage
                 Label1.Text = HttpUtility.HtmlEncode(classbll.ClassGetName(ClassNUM));
                 Label2.Text = HttpUtility.HtmlEncode(sbbll.SubjectGetName(sb_id));
                 //构造各学科设置教师项
-                SqlDataReader txtTeacher = sbbll.SubjectGetByID();
-                while (txtTeacher.Read())
+                SqlDataReader drSubject = sbbll.SubjectGetByID();
+                while (drSubject.Read())
                 {
-                    int sBs = Convert.ToInt32(txtTeacher["ID"]);            
+                    int sBs = Convert.ToInt32(drSubject["ID"]);            
                     SqlDataReader trTeacher = Tbll.TeacherGetBySubjectID(sBs);
                     string htmlColor= " color='#008000'";
                     if (sb_id == sBs) { htmlColor = " color='#FF0000'"; } 
                     strHtml += "<tr>";
-                    strHtml += "<td><font "+htmlColor+">" + HttpUtility.HtmlEncode(txtTeacher["SubjectName"].ToString()) + "学科的教师：</font></td><td >";
+                    strHtml += "<td><font "+htmlColor+">" + HttpUtility.HtmlEncode(drSubject["SubjectName"].ToString()) + "学科的教师：</font></td><td >";
                     while (trTeacher.Read())
                     {
                         strHtml += "<a href='ClassSubjectTeacherEditSet.aspx?ClassNUM=" + HttpUtility.HtmlEncode(ClassNUM) + "&sb_ID=" + sb_id + "&T_ID=" + trTeacher["id"].ToString() + "'><font "+htmlColor+">" +
@@ -66,7 +66,7 @@ namespace VELDATIX.Manage
                 }
                 strHtml += "<tr>";
                 strHtml += "<td>其它</td><td ><a href='ClassSubjectTeacherEditSet.aspx?ClassNUM=" + HttpUtility.HtmlEncode(ClassNUM) + "&sb_ID=" + sb_id + "&T_ID=0'>不设置任何教师</a></td></tr>";
-                txtTeacher.Close(); 
+                drSubject.Close(); 
             }
         
         }
