@@ -63,7 +63,7 @@ namespace VELDATIX.Manage
                     return;
                 }
 
-                StudentCount(exame_id);
+                ExameDelete(exame_id);
                 Response.Write("<script>alert('删除成功')</script>");
                 PageDataBind();
             }
@@ -306,7 +306,7 @@ namespace VELDATIX.Manage
 
                 for (int i = 0; i < selectidArr.Length; i++)
                 {
-                    StudentCount(Convert.ToInt32(selectidArr[i]));
+                    ExameDelete(Convert.ToInt32(selectidArr[i]));
                 }
 
 
@@ -316,7 +316,7 @@ namespace VELDATIX.Manage
         }
 
 
-        public void StudentCount(int id)
+        public void ExameDelete(int id)
         {
             bll1.ExameFensuStudentDelbyexam_id(id);
             bll1.ExameSubjectTeacherDelbyexam_id(id);
