@@ -2729,7 +2729,7 @@ namespace VELDATIX.Manage
                 {
                     i_column++;
                     range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
-                    range.Value2 = (fensu_model[i_class].ToString("0.00") ?? "");
+                    range.Value2 = fensu_model[i_class].ToString("0.00");
                 }
                 i_column++;
                 range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
@@ -2746,7 +2746,7 @@ namespace VELDATIX.Manage
                     sum_all += sum_all_total[i_class];
                     i_column++;
                     range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
-                    range.Value2 = (((fensu_model[i_class] + sum_all_total[i_class] / Convert.ToDouble(dt_class.Rows[i_class]["Student_Sum"].ToString())) / 5).ToString("0.00") ?? "");
+                    range.Value2 = ((fensu_model[i_class] + sum_all_total[i_class] / Convert.ToDouble(dt_class.Rows[i_class]["Student_Sum"].ToString())) / 5).ToString("0.00");
                 }
                 i_column++;
                 range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
