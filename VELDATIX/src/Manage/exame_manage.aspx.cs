@@ -63,7 +63,7 @@ namespace VELDATIX.Manage
                     return;
                 }
 
-                StudentCount(exame_id);
+                ExameDelete(exame_id);
                 Response.Write("<script>alert('删除成功')</script>");
                 PageDataBind();
             }
@@ -306,7 +306,7 @@ namespace VELDATIX.Manage
 
                 for (int i = 0; i < selectidArr.Length; i++)
                 {
-                    StudentCount(Convert.ToInt32(selectidArr[i]));
+                    ExameDelete(Convert.ToInt32(selectidArr[i]));
                 }
 
 
@@ -316,7 +316,7 @@ namespace VELDATIX.Manage
         }
 
 
-        public void StudentCount(int id)
+        public void ExameDelete(int id)
         {
             bll1.ExameFensuStudentDelbyexam_id(id);
             bll1.ExameSubjectTeacherDelbyexam_id(id);
@@ -2729,7 +2729,7 @@ namespace VELDATIX.Manage
                 {
                     i_column++;
                     range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
-                    range.Value2 = (fensu_model[i_class].ToString("0.00") ?? "");
+                    range.Value2 = fensu_model[i_class].ToString("0.00");
                 }
                 i_column++;
                 range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
@@ -2746,7 +2746,7 @@ namespace VELDATIX.Manage
                     sum_all += sum_all_total[i_class];
                     i_column++;
                     range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
-                    range.Value2 = (((fensu_model[i_class] + sum_all_total[i_class] / Convert.ToDouble(dt_class.Rows[i_class]["Student_Sum"].ToString())) / 5).ToString("0.00") ?? "");
+                    range.Value2 = ((fensu_model[i_class] + sum_all_total[i_class] / Convert.ToDouble(dt_class.Rows[i_class]["Student_Sum"].ToString())) / 5).ToString("0.00");
                 }
                 i_column++;
                 range = wSheet.Cells[i_row, i_column] as Microsoft.Office.Interop.Excel.Range;
