@@ -122,7 +122,7 @@ namespace BLL
 		{ return this.dal.ExameCountDelbyexam_id(exam_id, ClassNUM); }
 		public int ExameSubjectDelbyexam_id(int exam_id)
 		{ return this.dal.ExameSubjectDelbyexam_id(exam_id); }
-		public int ExameSubjectbySubject_id(int exam_id, int Subject_id)
-		{ return this.dal.ExameSubjectbySubject_id(exam_id, Subject_id); }
+		public int ExameSubjectDelbySubject_id(int exam_id, int Subject_id)
+		{ return this.dal.ExameSubjectDelbySubject_id(exam_id, Subject_id); }
 	}
 }

@@ -605,7 +605,7 @@ namespace DAL
 
         /// <summary>
         /// Removes the scores of one subject across the exam; the subject row itself is removed by
-        /// ExameSubjectbySubject_id.
+        /// ExameSubjectDelbySubject_id.
         /// </summary>
         public int ExameFensuStudentDelbySubject_id(int exam_id, int Subject_id)
         {
@@ -744,10 +744,7 @@ namespace DAL
             return SQLHelper.ExcuteSQL(strSql, parameters);
         }
 
-        /// <summary>
-        /// Despite the name, this deletes the subject from the exam.
-        /// </summary>
-        public int ExameSubjectbySubject_id(int exam_id, int Subject_id)
+        public int ExameSubjectDelbySubject_id(int exam_id, int Subject_id)
         {
             string strSql = "delete from ExameSubject where exam_id=@exam_id and Subject_id=@Subject_id";
             SqlParameter[] parameters =
