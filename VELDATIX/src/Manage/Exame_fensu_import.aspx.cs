@@ -220,7 +220,7 @@ namespace VELDATIX.Manage
                 if (bll.GetExameSubjectID(exameID, ddd.Columns[k].Caption.ToString()) > 0)
                 {
                     Session["State"] = 95 * k / kkk;
-                    Session["RunName"] = ddd.Columns[k].Caption.ToString() ?? "";
+                    Session["RunName"] = ddd.Columns[k].Caption.ToString();
                     if (ddd.Columns[0].Caption.ToString() == "学号")
                     {
                         for (int kk = 0; kk < ddd.Rows.Count; kk++)
